@@ -13,9 +13,8 @@ using System.Text;
 using System.IO;
 using System.Security.Cryptography;
 using MySql.Data.MySqlClient;
-using QHDEDUMYSQL;
 using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 
 namespace TALRIMEX
 {
@@ -154,7 +153,7 @@ namespace TALRIMEX
         /// <returns>明文字符串</returns>
         public static string DecryptStr(string _source)
         {
-            return DecryptStr(_source, "");
+            return DecryptStr(_source, "PLACEHOLDER_KEY_");
         }
         /// <summary>
         /// 解密字符串 可自定义密钥
@@ -534,7 +533,7 @@ namespace TALRIMEX
         {
             long iCnChar;
 
-            byte[] ZW = System.Text.Encoding.Default.GetBytes(CnChar);
+            byte[] ZW = System.Text.Encoding.GetEncoding("GB2312").GetBytes(CnChar);
 
             //如果是字母，则直接返回
             if (ZW.Length == 1)
@@ -998,7 +997,7 @@ namespace TALRIMEX
                     }
                     edustr = edustr + " <br/> \r\n  ";
 
-                    QHDEDUMYSQL.UpdateRecord("ta02xtpz", " fvtzxx='" + MySqlHelper.EscapeString(edustr + QHDEDUMYSQL.GetIdContent("ta02xtpz", "fvtzxx", " id=1")) + "'", " id=1 ");
+                    DatabaseHelper.UpdateRecord("ta02xtpz", " fvtzxx='" + MySqlHelper.EscapeString(edustr + DatabaseHelper.GetIdContent("ta02xtpz", "fvtzxx", " id=1")) + "'", " id=1 ");
                     break;
                 case "2019GRAY":
                     edustr = " 请贵单位注册本系统  ";
@@ -1006,7 +1005,7 @@ namespace TALRIMEX
                     {
                         edustr = edustr + " 请贵单位注册本系统  ";
                     }
-                    QHDEDUMYSQL.UpdateRecord("ta04stsz", " fvstmc='" + edustr + "'", " 1=1 ");
+                    DatabaseHelper.UpdateRecord("ta04stsz", " fvstmc='" + edustr + "'", " 1=1 ");
                     break;
                 default:
                     backstr = ConfigurationManager.AppSettings["mnxtdw"].ToString() + "";

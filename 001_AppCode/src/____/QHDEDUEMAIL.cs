@@ -5,7 +5,7 @@ using System.Web.UI;
 using System.Net.Mail;
 using System.Configuration;
 
-public class ZQHDEDUEMAIL
+public class EmailSender
 {
     private string m_To = "";
     private string m_Todisp = "";
@@ -19,7 +19,7 @@ public class ZQHDEDUEMAIL
     private string m_File = "";
 
 
-    public ZQHDEDUEMAIL(string to, string todisp, string subject, string body, string filename, string CC)
+    public EmailSender(string to, string todisp, string subject, string body, string filename, string CC)
     {
 
         m_To = to;

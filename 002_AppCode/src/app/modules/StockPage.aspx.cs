@@ -336,8 +336,8 @@ public partial class StockPage : System.Web.UI.Page
         sheet1.AddMergedRegion(new CellRangeAddress(0, 0, 0, list1.Count - 1));
         //创建表头格式
         ICellStyle cellstyle = workbook.CreateCellStyle();
-        cellstyle.VerticalAlignment = VerticalAlignment.CENTER;
-        cellstyle.Alignment = HorizontalAlignment.CENTER;
+        cellstyle.VerticalAlignment = VerticalAlignment.Center;
+        cellstyle.Alignment = HorizontalAlignment.Center;
         IFont font1 = workbook.CreateFont();
         font1.FontHeightInPoints = (short)14; 
         font1.FontName = "微软雅黑";
@@ -352,8 +352,8 @@ public partial class StockPage : System.Web.UI.Page
         cell0.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.Readxnxq()+"货品库存表");
         cell0.CellStyle = cellstyle;
         cellstyle = workbook.CreateCellStyle();
-        cellstyle.VerticalAlignment = VerticalAlignment.CENTER;
-        cellstyle.Alignment = HorizontalAlignment.RIGHT;
+        cellstyle.VerticalAlignment = VerticalAlignment.Center;
+        cellstyle.Alignment = HorizontalAlignment.Right;
         IRow rowtemp = sheet1.CreateRow(1);
         //标题
         ICell cell; //定义变量
@@ -417,8 +417,8 @@ public partial class StockPage : System.Web.UI.Page
         //合计
         sheet1.AddMergedRegion(new CellRangeAddress(tm0 + 3, tm0 + 3, 0, list1.Count - 1));
         cellstyle = workbook.CreateCellStyle();
-        cellstyle.VerticalAlignment = VerticalAlignment.CENTER;
-        cellstyle.Alignment = HorizontalAlignment.RIGHT;
+        cellstyle.VerticalAlignment = VerticalAlignment.Center;
+        cellstyle.Alignment = HorizontalAlignment.Right;
         font1 = workbook.CreateFont();
         font1.FontHeightInPoints = (short)10;
         font1.FontName = "微软雅黑";

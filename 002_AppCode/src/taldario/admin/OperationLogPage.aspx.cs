@@ -355,8 +355,8 @@ public partial class OperationLogPage : System.Web.UI.Page
         sheet.AddMergedRegion(new NPOI.SS.Util.CellRangeAddress(0, 0, 0, headers.Count - 1));
         //创建样式
         NPOI.SS.UserModel.ICellStyle style = book.CreateCellStyle();
-        style.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
-        style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.CENTER;
+        style.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+        style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
         NPOI.SS.UserModel.IFont font = book.CreateFont();
         font.FontHeightInPoints = 14;
         font.FontName = "微软雅黑";
@@ -372,8 +372,8 @@ public partial class OperationLogPage : System.Web.UI.Page
 
         style = book.CreateCellStyle();
         //设置对齐方式
-        style.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
-        style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.CENTER;
+        style.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+        style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
 
         NPOI.SS.UserModel.IRow row1 = sheet.CreateRow(1);
         for (int i = 0; i < headers.Count; ++i)
@@ -438,8 +438,8 @@ public partial class OperationLogPage : System.Web.UI.Page
         sheet.AddMergedRegion(new NPOI.SS.Util.CellRangeAddress(s3 + 3, s3 + 3, 0, headers.Count - 1));
         //创建样式
         style = book.CreateCellStyle();
-        style.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
-        style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.RIGHT;
+        style.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+        style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Right;
         font = book.CreateFont();
         font.FontHeightInPoints = 10;
         font.FontName = "微软雅黑";

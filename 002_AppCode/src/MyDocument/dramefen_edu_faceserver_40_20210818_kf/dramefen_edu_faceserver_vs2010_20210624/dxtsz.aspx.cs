@@ -16,7 +16,6 @@ using NPOI.XSSF.UserModel;
 using System.Security.Cryptography;
 
 
-using QHDEDUBESTNOW;
 using TALRIMEX;
 public class BackupPage : System.Web.UI.Page
 {

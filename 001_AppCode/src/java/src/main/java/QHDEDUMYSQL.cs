@@ -2,18 +2,17 @@ using System;
 using System.Linq;
 using System.Web;
 using TALRIMEX;
-using QHDEDUPAGE;
 using System.Data;
 using MySql.Data.MySqlClient;
 using System.Configuration;
 /// <summary>
 ///QHDEDUMYSQL 的摘要说明
 /// </summary>
-public class QHDEDUMYSQL
+public class DatabaseHelper
 {
     public static string[] WEBSITES = new string[3];//存储各个网站要素
     public static int WEBSITEXH = 1;//WEBSITES序号
-    public QHDEDUMYSQL()
+    public DatabaseHelper()
     {
     }
     //读配置信息
@@ -727,7 +726,7 @@ public class QHDEDUMYSQL
 
         if (QHDEDUPAGE.IsWap())
         {
-            lss = lss + "    <div>&nbsp;&nbsp;&nbsp;&nbsp;<a href=\"http://www.taldario.example\" title=\"示例软件工作室\" target=\"_blank\">" + QHDEDUMYSQL.WriteAuthor().Replace("示例软件工作室", "示例软件工作室<br/>") + "</a></div>\r\n";
+            lss = lss + "    <div>&nbsp;&nbsp;&nbsp;&nbsp;<a href=\"http://www.taldario.example\" title=\"示例软件工作室\" target=\"_blank\">" + DatabaseHelper.WriteAuthor().Replace("示例软件工作室", "示例软件工作室<br/>") + "</a></div>\r\n";
             lss += "  <div   class=\"edufoot\">";
             lss += " <img    class=\"edufootimg\"  src=\"Content/images/eduwx.jpg\">";
             lss += "  </div>";
@@ -735,7 +734,7 @@ public class QHDEDUMYSQL
         }
         else
         {
-            lss = lss + "    <div>&nbsp;&nbsp;&nbsp;&nbsp;<a href=\"http://www.taldario.example\" title=\"示例软件工作室\" target=\"_blank\">" + QHDEDUMYSQL.WriteAuthor() + "</a></div>\r\n";
+            lss = lss + "    <div>&nbsp;&nbsp;&nbsp;&nbsp;<a href=\"http://www.taldario.example\" title=\"示例软件工作室\" target=\"_blank\">" + DatabaseHelper.WriteAuthor() + "</a></div>\r\n";
             lss += "  </div>";
         }
 
@@ -1004,7 +1003,7 @@ public class QHDEDUMYSQL
         mycmd.Fill(TbList);
 
         string ls = "";
-        ls = QHDEDUMYSQL.GetIdContent("ta01yhmd", "fizrst", " id=" + Convert.ToString(HttpContext.Current.Session["qkfglid"]));
+        ls = DatabaseHelper.GetIdContent("ta01yhmd", "fizrst", " id=" + Convert.ToString(HttpContext.Current.Session["qkfglid"]));
         if (No0 == "1")
         {
             userListStr = userListStr + "<option value=\"0\">无直入直出</option>\r\n";
@@ -1024,7 +1023,7 @@ public class QHDEDUMYSQL
     public static string pdkfsc(string fihpid, string fvrkbm, string fikcsl)
     {
         string lss = "0";
-        lss = QHDEDUMYSQL.GetIdContent("ta07kclb", "id", " fihpid='" + MySqlHelper.EscapeString(fihpid ?? "") + "' and fvrkbm='" + MySqlHelper.EscapeString(fvrkbm ?? "") + "' and fikcsl='" + MySqlHelper.EscapeString(fikcsl ?? "") + "' and firkid="
+        lss = DatabaseHelper.GetIdContent("ta07kclb", "id", " fihpid='" + MySqlHelper.EscapeString(fihpid ?? "") + "' and fvrkbm='" + MySqlHelper.EscapeString(fvrkbm ?? "") + "' and fikcsl='" + MySqlHelper.EscapeString(fikcsl ?? "") + "' and firkid="
             + Convert.ToString(HttpContext.Current.Session["qkfglid"]));
         if (lss == ""||lss==null)
         {

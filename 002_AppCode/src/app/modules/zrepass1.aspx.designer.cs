@@ -1,0 +1,4 @@
+public partial class zrepass1
+{
+    protected global::System.Web.UI.HtmlControls.HtmlGenericControl JS_div;
+}
