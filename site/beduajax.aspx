@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="myadmin_beduajax" %><%= myadmin_beduajax.EDULAjax() %>

@@ -1,0 +1,35 @@
+using Xunit;
+
+public class SiteTests
+{
+    [Fact]
+    public void ZerrorShowsTheMessageOfItsCode()
+    {
+        Assert.Contains("没有登录或登录超时", new Site().Get("zerror.aspx?bz=1"));
+    }
+
+    [Fact]
+    public void LoginChecksCaptchaThenPasswordAndOpensTheSession()
+    {
+        Site site = new Site();
+        Assert.Equal("验证码错误!", site.Act("checklogin", "fvyhgh", "admin", "fvyhmm", "adminadmin", "tyzm", "1111", "auto", "false"));
+        Assert.Equal("密码或帐号错误!", site.Login("admin", "wrong"));
+        Assert.Equal("操作失败，请重新登录!", site.Act("dyhglget", "id", "1"));
+        Assert.Contains("登录成功", site.Login("admin", "adminadmin"));
+        Assert.StartsWith("admin|管理员|0|", site.Act("dyhglget", "id", "1"));
+    }
+
+    [Fact]
+    public void LogoutClosesTheSession()
+    {
+        Site site = Site.Admin();
+        Assert.Equal("成功退出登录!", site.Act("logout"));
+        Assert.Equal("操作失败，请重新登录!", site.Act("dyhglget", "id", "1"));
+    }
+
+    [Fact]
+    public void QueryValueWithARefusedWordIsRefused()
+    {
+        Assert.Equal("C禁止提交非法字符: ", Site.Admin().Act("dyhglget", "id", "1 or 1=1"));
+    }
+}
