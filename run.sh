@@ -76,7 +76,8 @@ http {
             fastcgi_param REQUEST_URI \$request_uri;
             fastcgi_param DOCUMENT_URI \$document_uri;
             fastcgi_param DOCUMENT_ROOT \$document_root;
-            fastcgi_param SERVER_PROTOCOL \$server_protocol;
+            # HTTP/1.0 to Mono: on 1.1 it frames a flushed response in chunks of its own, which FastCGI hands on as body
+            fastcgi_param SERVER_PROTOCOL HTTP/1.0;
             fastcgi_param REMOTE_ADDR \$remote_addr;
             fastcgi_param REMOTE_PORT \$remote_port;
             fastcgi_param SERVER_ADDR \$server_addr;

@@ -2,6 +2,10 @@ using System;
 using System.Net;
 using System.Net.Http;
 using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // A browser's view of the test site that run.sh test brings up: cookies, and a Referer from the site.
 public class Site
@@ -44,10 +48,50 @@ public class Site
         return Act("checklogin", "fvyhgh", fvyhgh, "fvyhmm", fvyhmm, "tyzm", Captcha, "auto", "false");
     }
 
+    // a WebForms postback of a page's button, with the page's hidden state, as the browser sends it
+    public HttpResponseMessage PostBack(string page, string button, HttpContent file = null)
+    {
+        MultipartFormDataContent form = new MultipartFormDataContent();
+        foreach (Match m in Regex.Matches(Get(page), "<input type=\"hidden\" name=\"(__\\w+)\"[^>]* value=\"([^\"]*)\""))
+        {
+            form.Add(new StringContent(WebUtility.HtmlDecode(m.Groups[2].Value)), m.Groups[1].Value);
+        }
+        form.Add(new StringContent(button), button);
+        if (file != null)
+        {
+            form.Add(file, "FileUpload1", "users.xls");
+        }
+        return Client.PostAsync(page, form).Result;
+    }
+
+    public NPOI.SS.UserModel.ISheet Export(string page)
+    {
+        return new NPOI.HSSF.UserModel.HSSFWorkbook(PostBack(page, "Button1").Content.ReadAsStreamAsync().Result).GetSheetAt(0);
+    }
+
+    public static string Cells(NPOI.SS.UserModel.ISheet sheet)
+    {
+        return string.Join("|", Enumerable.Range(0, sheet.LastRowNum + 1).Select(sheet.GetRow).Where(r => r != null)
+            .SelectMany(r => r.Cells).Select(c => c.ToString()));
+    }
+
     public static Site Admin()
     {
+        return As("admin", "adminadmin");
+    }
+
+    public static Site As(string fvyhgh, string fvyhmm)
+    {
         Site site = new Site();
-        site.Login("admin", "adminadmin");
+        Assert.Contains("登录成功", site.Login(fvyhgh, fvyhmm));
         return site;
+    }
+
+    // adds a user through dyhgledit and gives back its id as the user list shows it
+    public string AddUser(string fvyhgh, string fiyhlx)
+    {
+        Assert.Equal("成功添加用户", Act("dyhgledit", "id", "0", "fvyhgh", fvyhgh, "fvyhxm", "用户" + fvyhgh, "fiyhlx", fiyhlx,
+            "fvyhsj", "13900000000", "fvyhyx", fvyhgh + "@school.edu", "fvyhsm", "无", "fbsfky", "true"));
+        return Regex.Match(Get("dyhgl.aspx?fvyhgh=" + fvyhgh), "<td >(\\d+)</td>\\s*<td style=\"word-wrap:break-word;\">" + fvyhgh + "</td>").Groups[1].Value;
     }
 }

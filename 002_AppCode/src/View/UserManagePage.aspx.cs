@@ -453,7 +453,7 @@ public partial class UserManagePage : System.Web.UI.Page
     //导入上传
     protected void Buttonup_Click(object sender, EventArgs e)
     {
-        string virturePath = System.Web.HttpContext.Current.Server.MapPath("~\\App_Data/temp/" + Convert.ToString(System.Web.HttpContext.Current.Session["qkfglid"]) + ".xls"); ;
+        string virturePath = System.Web.HttpContext.Current.Server.MapPath("~/App_Data/temp/" + Convert.ToString(System.Web.HttpContext.Current.Session["qkfglid"]) + ".xls"); ;
 
         error.InnerHtml = "请选择文件";
         if (FileUpload1.HasFile)
@@ -574,7 +574,7 @@ public partial class UserManagePage : System.Web.UI.Page
 
                 error.InnerHtml = "成功上传并导入:&nbsp;&nbsp;&nbsp;&nbsp;" + cgavj + " / " + ((lastRowIndex - 1));
                 DatabaseHelper.Writeta03rzjl(("成功上传并导入:&nbsp;&nbsp;&nbsp;&nbsp;" + cgavj + " / " + ((lastRowIndex - 1))));
-                Response.Redirect("UserManagePage.aspx");
+                Response.Redirect("dyhgl.aspx");
 
             }
             else

@@ -1,0 +1,42 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class LogTests
+{
+    [Fact]
+    public void ListShowsTheLoginsAndFilters()
+    {
+        Site admin = Site.Admin();
+        admin.AddUser("u200", "1");
+        string list = admin.Get("drzjl.aspx");
+        Assert.Contains("管理员  登录成功!", list);
+        string filtered = admin.Get("drzjl.aspx?fvczsm=" + System.Uri.EscapeDataString("用户u200"));
+        Assert.Contains("成功添加用户：u200【用户u200】", filtered);
+        Assert.DoesNotContain("登录成功", filtered);
+        string today = System.DateTime.Now.ToString("yyyyAMMAdd");
+        Assert.Contains("用户u200", admin.Get("drzjl.aspx?fdydsj1=" + today + "&fdydsj2=" + today));
+        Assert.DoesNotContain("用户u200", admin.Get("drzjl.aspx?fdydsj2=2019A01A01"));
+    }
+
+    [Fact]
+    public void ChosenRowsAreDeleted()
+    {
+        Site admin = Site.Admin();
+        admin.AddUser("u201", "1");
+        admin.AddUser("u202", "1");
+        string ids = string.Join("|", Regex.Matches(admin.Get("drzjl.aspx?fvczsm=u20"), "name=\"ID\" id=\"ID\" value=\"(\\d+)\"")
+            .Cast<Match>().Select(m => m.Groups[1].Value));
+        Assert.Equal("删除记录完成!", admin.Act("drzjldele", "SELEID", ids));
+        Assert.DoesNotContain("name=\"ID\"", admin.Get("drzjl.aspx?fvczsm=u20"));
+    }
+
+    [Fact]
+    public void ExportHoldsTheRows()
+    {
+        Site admin = Site.Admin();
+        admin.AddUser("u203", "1");
+        admin.Get("drzjl.aspx");
+        Assert.Contains("成功添加用户：u203【用户u203】", Site.Cells(admin.Export("drzjl.aspx")));
+    }
+}
