@@ -36,7 +36,6 @@ public class LogTests
     {
         Site admin = Site.Admin();
         admin.AddUser("u203", "1");
-        admin.Get("drzjl.aspx");
         Assert.Contains("成功添加用户：u203【用户u203】", Site.Cells(admin.Export("drzjl.aspx")));
     }
 }

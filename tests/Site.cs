@@ -75,6 +75,20 @@ public class Site
             .SelectMany(r => r.Cells).Select(c => c.ToString()));
     }
 
+    // rows of a query on the test site's database, a line a row, columns joined by |
+    public static string Sql(string query)
+    {
+        string config = System.IO.File.ReadAllText(System.IO.Path.Combine(Environment.GetEnvironmentVariable("KKFGL_SITE"), "web.config"));
+        string[] c = Regex.Match(config, "key=\"mnconn\" value=\"([^\"]*)\"").Groups[1].Value.Split('|');
+        using (var con = new MySql.Data.MySqlClient.MySqlConnection("server=" + c[1] + ";user id=" + c[2] + ";password=" + c[3] + ";database=" + c[4]))
+        {
+            con.Open();
+            System.Data.DataTable table = new System.Data.DataTable();
+            new MySql.Data.MySqlClient.MySqlDataAdapter(query, con).Fill(table);
+            return string.Join("\n", table.Rows.Cast<System.Data.DataRow>().Select(r => string.Join("|", r.ItemArray)));
+        }
+    }
+
     public static Site Admin()
     {
         return As("admin", "adminadmin");

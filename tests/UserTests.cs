@@ -53,7 +53,6 @@ public class UserTests
     {
         Site admin = Site.Admin();
         admin.AddUser("u104", "1");
-        admin.Get("dyhgl.aspx");
         string cells = Site.Cells(admin.Export("dyhgl.aspx"));
         Assert.Contains("|admin|管理员|管理员|", cells);
         Assert.Contains("|u104|用户u104|操作员|13900000000|u104@school.edu|可登录|无", cells);
