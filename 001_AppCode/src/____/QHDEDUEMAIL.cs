@@ -165,6 +165,7 @@ public class EmailSender
             client.Credentials = new System.Net.NetworkCredential(m_UserName, m_Password);
             client.DeliveryMethod = SmtpDeliveryMethod.Network;
             client.Send(message);
+            message.Dispose();
             return true;
         }
         catch

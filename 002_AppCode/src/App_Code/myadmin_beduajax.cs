@@ -385,7 +385,7 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
             //删除文件操作
             case "dxtszdele":
-                remark = "~\\" + System.Configuration.ConfigurationManager.AppSettings["mnpath"].ToString() + "\\" + System.Web.HttpContext.Current.Request.QueryString["FILENAME"];
+                remark = "~/" + System.Configuration.ConfigurationManager.AppSettings["mnpath"].ToString() + "/" + System.Web.HttpContext.Current.Request.QueryString["FILENAME"];
                 remarkintro = System.Web.HttpContext.Current.Server.MapPath(remark);
                 System.IO.FileInfo theDel = new System.IO.FileInfo(remarkintro);
                 if (theDel.Exists)
@@ -554,7 +554,7 @@ public partial class myadmin_beduajax : System.Web.UI.Page
             //邮件发送备份文件
 
             case "dxtszmail":
-                remark = "~\\" + System.Configuration.ConfigurationManager.AppSettings["mnpath"].ToString() + "\\" + System.Web.HttpContext.Current.Request.QueryString["filename"];
+                remark = "~/" + System.Configuration.ConfigurationManager.AppSettings["mnpath"].ToString() + "/" + System.Web.HttpContext.Current.Request.QueryString["filename"];
                 if ((System.Web.HttpContext.Current.Request.QueryString["filename"] == "") || (System.Web.HttpContext.Current.Request.QueryString["filename"] == null))
                 {
                     remarkintro = "";

@@ -28,11 +28,11 @@ public partial class _zdownfile : System.Web.UI.Page
                 string filename = "";
                 if ((Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["WEBFROM"]) ?? "").ToLower() == "fxtsz.aspx")
                 {
-                    filename = "~\\" + System.Configuration.ConfigurationManager.AppSettings["mnpath"].ToString() + "\\" + System.Web.HttpContext.Current.Request.QueryString["FILENAME"];            
+                    filename = "~/" + System.Configuration.ConfigurationManager.AppSettings["mnpath"].ToString() + "/" + System.Web.HttpContext.Current.Request.QueryString["FILENAME"];            
                 }
                 else
                 {
-                    filename = "~\\" + System.Configuration.ConfigurationManager.AppSettings["mnpath"].ToString() + "\\myfiles\\" + System.Web.HttpContext.Current.Request.QueryString["FILENAME"];
+                    filename = "~/" + System.Configuration.ConfigurationManager.AppSettings["mnpath"].ToString() + "/myfiles/" + System.Web.HttpContext.Current.Request.QueryString["FILENAME"];
                 }
                 string FILENAME = Server.MapPath(filename);
                 string SAVEFILE = Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["SAVEFILE"]);
@@ -41,7 +41,7 @@ public partial class _zdownfile : System.Web.UI.Page
                     SAVEFILE = Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["FILENAME"]);
                 }
 
-                string baseDir = Path.GetFullPath(Server.MapPath("~\\" + System.Configuration.ConfigurationManager.AppSettings["mnpath"].ToString())).TrimEnd('\\') + "\\";
+                string baseDir = Path.GetFullPath(Server.MapPath("~/" + System.Configuration.ConfigurationManager.AppSettings["mnpath"].ToString())).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
                 if (!Path.GetFullPath(FILENAME).StartsWith(baseDir, StringComparison.OrdinalIgnoreCase))
                 {
                     Response.Write("此文件不存在，可能还没有生成");
