@@ -9,20 +9,6 @@ using Xunit;
 public class BackupTests
 {
     static readonly string Folder = Path.Combine(Environment.GetEnvironmentVariable("KKFGL_SITE") ?? "", "backup");
-    static readonly string Mailbox = Path.Combine(Environment.GetEnvironmentVariable("KKFGL_MAIL") ?? "", "new");
-
-    static string Mails()
-    {
-        return string.Join("\n", Directory.Exists(Mailbox) ? Directory.GetFiles(Mailbox) : new string[0]);
-    }
-
-    // the text of the mails that reach the SMTP server after the given list of mails
-    static string NewMails(string before)
-    {
-        for (int i = 0; i < 50 && Mails() == before; i++) Thread.Sleep(100);
-        return string.Join("\n", Mails().Split('\n').Except(before.Split('\n')).Select(File.ReadAllText));
-    }
-
     [Fact]
     public void SavedNoticeShowsOnThePage()
     {
@@ -83,9 +69,9 @@ public class BackupTests
     {
         Site admin = Site.Admin();
         admin.Act("dxtszsjbf1");
-        string before = Mails();
+        string before = Site.Mails();
         Assert.Equal("邮件发送成功!", admin.Act("dxtszmail", "filename", "qhdeduwggl.sql"));
-        Assert.Contains("content-disposition: attachment; filename=qhdeduwggl.sql", NewMails(before));
+        Assert.Contains("content-disposition: attachment; filename=qhdeduwggl.sql", Site.NewMails(before));
     }
 
     [Fact]
@@ -94,8 +80,8 @@ public class BackupTests
         Site admin = Site.Admin();
         admin.Act("dxtszsjbf1");
         string first = System.Text.RegularExpressions.Regex.Match(admin.Get("dxtsz.aspx"), "<option value=\"([^\"]+)\">").Groups[1].Value;
-        string before = Mails();
+        string before = Site.Mails();
         Assert.Contains(">发送成功</span>", admin.PostBack("dxtsz.aspx", "Button9").Content.ReadAsStringAsync().Result);
-        Assert.Contains("content-disposition: attachment; filename=" + first, NewMails(before));
+        Assert.Contains("content-disposition: attachment; filename=" + first, Site.NewMails(before));
     }
 }

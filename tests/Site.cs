@@ -1,7 +1,9 @@
 using System;
 using System.Net;
 using System.Net.Http;
+using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -87,6 +89,20 @@ public class Site
             new MySql.Data.MySqlClient.MySqlDataAdapter(query, con).Fill(table);
             return string.Join("\n", table.Rows.Cast<System.Data.DataRow>().Select(r => string.Join("|", r.ItemArray)));
         }
+    }
+
+    static readonly string Mailbox = Path.Combine(Environment.GetEnvironmentVariable("KKFGL_MAIL") ?? "", "new");
+
+    public static string Mails()
+    {
+        return string.Join("\n", Directory.Exists(Mailbox) ? Directory.GetFiles(Mailbox) : new string[0]);
+    }
+
+    // the text of the mails that reach the SMTP server after the given list of mails
+    public static string NewMails(string before)
+    {
+        for (int i = 0; i < 50 && Mails() == before; i++) Thread.Sleep(100);
+        return string.Join("\n", Mails().Split('\n').Except(before.Split('\n')).Select(File.ReadAllText));
     }
 
     public static Site Admin()
