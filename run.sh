@@ -25,7 +25,7 @@ build() {
 
 listening() { (exec 3<>"/dev/tcp/127.0.0.1/$1") 2>/dev/null; }
 
-database() {   # $1: database name
+mariadb_up() {
     if ! mysqladmin ping >/dev/null 2>&1; then
         service mariadb start >/dev/null
         touch "$RUN/mariadb.started"
@@ -33,6 +33,10 @@ database() {   # $1: database name
     # MySql.Data 6.9 reads every id of SHOW COLLATION as a number (MariaDB 10.10+ lists some as NULL unless told not to)
     # and knows no charset named utf8mb3, which MariaDB makes of "utf8" unless told not to
     mysql -e "SET GLOBAL old_mode='NO_NULL_COLLATION_IDS'"
+}
+
+database() {   # $1: database name
+    mariadb_up
     if ! mysql -e "USE $1" 2>/dev/null; then
         sed "s/kkfgl20190610/$1/g" site/kkfgl20190610.sql | mysql
     fi
@@ -121,12 +125,13 @@ case "${1:-}" in
         TESTDB=${DBNAME}test
         TESTSITE=$RUN/testsite
         rm -rf "$TESTSITE" "$RUN/mariadb.started"
+        trap 'halt "$TESTPORT"; if [ -f "$RUN/mariadb.started" ]; then service mariadb stop >/dev/null; fi' EXIT
         cp -r site "$TESTSITE"
         cp tests/site/* "$TESTSITE/"
         sed -i "s/|$DBNAME|/|$TESTDB|/" "$TESTSITE/web.config"
-        mysql -e "DROP DATABASE IF EXISTS \`$TESTDB\`" 2>/dev/null || true
+        mariadb_up
+        mysql -e "DROP DATABASE IF EXISTS \`$TESTDB\`"
         database "$TESTDB"
-        trap 'halt "$TESTPORT"; if [ -f "$RUN/mariadb.started" ]; then service mariadb stop >/dev/null; fi' EXIT
         serve "$TESTSITE" "$TESTPORT"
         set +e
         KKFGL_URL="http://127.0.0.1:$TESTPORT/" KKFGL_SITE="$TESTSITE" KKFGL_MAIL="$RUN/mail" \
