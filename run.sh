@@ -95,7 +95,7 @@ http {
 EOF
     nginx -c "$RUN/nginx-$2/nginx.conf" -e "$RUN/nginx-$2/error.log"
     for _ in $(seq 1 120); do
-        if curl -s -o /dev/null "http://127.0.0.1:$2/index.aspx"; then return 0; fi
+        if curl -sf -o /dev/null "http://127.0.0.1:$2/index.aspx"; then return 0; fi
         sleep 1
     done
     echo "the site on port $2 did not answer" >&2
