@@ -80,7 +80,7 @@ public class Site
     // rows of a query on the test site's database, a line a row, columns joined by |
     public static string Sql(string query)
     {
-        string config = System.IO.File.ReadAllText(System.IO.Path.Combine(Environment.GetEnvironmentVariable("KKFGL_SITE"), "web.config"));
+        string config = File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("KKFGL_SITE"), "web.config"));
         string[] c = Regex.Match(config, "key=\"mnconn\" value=\"([^\"]*)\"").Groups[1].Value.Split('|');
         using (var con = new MySql.Data.MySqlClient.MySqlConnection("server=" + c[1] + ";user id=" + c[2] + ";password=" + c[3] + ";database=" + c[4]))
         {

@@ -27,6 +27,13 @@ public class StockTests
             "fikcsl", fikcsl, "ficksl", ficksl, "sysl", sysl, "fdkcjz", "3.50", "fvbzsm", "无");
     }
 
+    // returns 4 of the goods' one out row to stock, as eckcxedit is sent for it
+    static string ReturnOut(Site site, string goods, string fvrkbm)
+    {
+        return site.Act("eckcxedit", "ckid", Site.Sql("select id from ta08cklb where fihpid=" + goods), "fihpid", goods, "fvrkbm", fvrkbm,
+            "ftyxrq", "2027A01A31", "fdckdj", "3.50", "ficksl", "4");
+    }
+
     [Fact]
     public void GoodsAreAddedRefusedTwiceFoundEditedAndDeleted()
     {
@@ -122,13 +129,12 @@ public class StockTests
         StockIn(admin, goods, "10", "0");
         string[] row = Site.Sql("select id, fihpid, fvrkbm from ta07kclb where fihpid=" + goods).Split('|');
         StockOut(admin, row, "1", "10", "4", "6");
-        string[] back = { "fihpid", goods, "fvrkbm", row[2], "ftyxrq", "2027A01A31", "fdckdj", "3.50", "ficksl", "4" };
-        Assert.Equal("成功回库!", admin.Act("eckcxedit", "ckid", Site.Sql("select id from ta08cklb where fihpid=" + goods), back[0], back[1], back[2], back[3], back[4], back[5], back[6], back[7], back[8], back[9]));
+        Assert.Equal("成功回库!", ReturnOut(admin, goods, row[2]));
         Assert.Equal(row[0] + "|10", Site.Sql("select id, fikcsl from ta07kclb where fihpid=" + goods));
         Assert.Equal("", Site.Sql("select id from ta08cklb where fihpid=" + goods));
 
         StockOut(admin, row, "1", "10", "10", "0");
-        Assert.Equal("成功回库!", admin.Act("eckcxedit", "ckid", Site.Sql("select id from ta08cklb where fihpid=" + goods), back[0], back[1], back[2], back[3], back[4], back[5], back[6], back[7], back[8], back[9]));
+        Assert.Equal("成功回库!", ReturnOut(admin, goods, row[2]));
         Assert.Equal(row[2] + "|4|3.50", Site.Sql("select fvrkbm, fikcsl, fdkcjz from ta07kclb where fihpid=" + goods));
     }
 
