@@ -129,6 +129,7 @@ case "${1:-}" in
         cp -r site "$TESTSITE"
         cp tests/site/* "$TESTSITE/"
         sed -i "s/|$DBNAME|/|$TESTDB|/" "$TESTSITE/web.config"
+        sed -i 's/key="mnkey" value="[^"]*"/key="mnkey" value="TESTKEY1TESTIV01"/' "$TESTSITE/web.config"   # a key of its own
         mariadb_up
         mysql -e "DROP DATABASE IF EXISTS \`$TESTDB\`"
         database "$TESTDB"

@@ -25,7 +25,7 @@
             <input type="button" value="下载" onclick="FILEDO('')" />
             <input type="button" value="删除" onclick="FILEDO('<%= TALRIMEX.TALDARIO_PUBLIC.EncryptStr("dxtszdele") %>')" />
             <input type="button" value="邮件发送" onclick="FILEDO('<%= TALRIMEX.TALDARIO_PUBLIC.EncryptStr("dxtszmail") %>')" />
-            <asp:Button ID="Button9" runat="server" Text="邮件发送第一个备份" OnClick="Button9_Click" />
+            <asp:Button ID="Button9" runat="server" Text="邮件发送选中备份" OnClick="Button9_Click" />
             <span id="StatusMessage" runat="server"></span>
         </p>
     </form>

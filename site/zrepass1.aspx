@@ -14,12 +14,13 @@
     <% if (!istime) { %>
     <form id="form1" onsubmit="checkSubmit(); return false;">
         <input type="hidden" id="act" value="<%= WebAct %>" />
-        <input type="hidden" id="id" value="<%= RecordId %>" />
+        <input type="hidden" id="id" value="<%= HttpUtility.HtmlEncode(RecordId) %>" />
+        <input type="hidden" id="usertime" value="<%= HttpUtility.HtmlEncode(Request.QueryString["usertime"]) %>" />
         <p>工号 <%= HttpUtility.HtmlEncode(UserAccount) %></p>
         <p>新密码 <input type="password" id="fvyhmm" /></p>
         <p>确认密码 <input type="password" id="fvyhmm1" /></p>
         <p>验证码 <input type="text" id="tyzm" size="6" />
-            <img src="zyzm.aspx" alt="验证码" onclick="this.src='zyzm.aspx?r=' + new Date().getTime();" style="cursor:pointer;" /></p>
+            <img id="yzmimg" src="zyzm.aspx" alt="验证码" onclick="this.src='zyzm.aspx?r=' + new Date().getTime();" style="cursor:pointer;" /></p>
         <p><input type="submit" value="重置密码" /></p>
     </form>
     <% } else { %>

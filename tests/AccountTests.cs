@@ -20,18 +20,23 @@ public class AccountTests
         Assert.Contains("id=\"fvyhmm1\"", site.Get(link));
 
         string id = Regex.Match(link, "&id=(\\w+)").Groups[1].Value;
-        Assert.Equal("成功重置密码", site.Act("zrepass1", "id", id, "fvyhmm", "newpass1", "tyzm", Site.Captcha));
+        string usertime = Regex.Match(link, "&usertime=(\\w+)").Groups[1].Value;
+        Assert.Contains("id=\"usertime\" value=\"" + usertime + "\"", site.Get(link));
+        Assert.Equal("成功重置密码", site.Act("zrepass1", "id", id, "usertime", usertime, "fvyhmm", "newpass1", "tyzm", Site.Captcha));
         Site.As("u300", "newpass1");
     }
 
     [Fact]
-    public void LinkWhoseTimeHasRunOutShowsNoForm()
+    public void LinkWhoseTimeHasRunOutShowsNoFormAndResetsNothing()
     {
-        string past = DateTime.Now.AddMinutes(-1).ToString(new CultureInfo("zh-CN"));
-        string page = new Site().Get("zrepass1.aspx?fvyhgh=" + TALRIMEX.TALDARIO_PUBLIC.EncryptStr("admin") + "&usertime="
-            + TALRIMEX.TALDARIO_PUBLIC.EncryptStr(past) + "&id=" + TALRIMEX.TALDARIO_PUBLIC.EncryptStr("1"));
+        string id = Site.Encrypt(Site.Admin().AddUser("u304", "1"));
+        string past = Site.Encrypt(DateTime.Now.AddMinutes(-1).ToString(new CultureInfo("zh-CN")));
+        Site site = new Site();
+        string page = site.Get("zrepass1.aspx?fvyhgh=" + Site.Encrypt("u304") + "&usertime=" + past + "&id=" + id);
         Assert.DoesNotContain("id=\"fvyhmm1\"", page);
         Assert.Contains("链接无效", page);
+        Assert.Equal("重置密码失败，链接已超过十分钟", site.Act("zrepass1", "id", id, "usertime", past, "fvyhmm", "newpass2", "tyzm", Site.Captcha));
+        Site.As("u304", "u304u304");
     }
 
     [Fact]

@@ -14,7 +14,7 @@ public class BackupTests
     {
         Site admin = Site.Admin();
         HttpContent body = new StringContent("fvtzxx=" + Uri.EscapeDataString("食堂检修 停水=一天") + "&bigdata2", Encoding.UTF8, "application/x-www-form-urlencoded");
-        string answer = admin.Client.PostAsync("beduajax.aspx?act=" + TALRIMEX.TALDARIO_PUBLIC.EncryptStr("dxtszedit"), body).Result.Content.ReadAsStringAsync().Result;
+        string answer = admin.Client.PostAsync("beduajax.aspx?act=" + Site.Encrypt("dxtszedit"), body).Result.Content.ReadAsStringAsync().Result;
         Assert.Equal("成功修改系统设置", answer);
         Assert.Contains(">食堂检修 停水=一天</textarea>", admin.Get("dxtsz.aspx"));
     }
@@ -37,21 +37,46 @@ public class BackupTests
         string answer = admin.Act("dxtszsjbf2");
         Assert.StartsWith("备份成功！BD_", answer);
         string file = Path.Combine(Folder, answer.Substring("备份成功！".Length));
-        for (int i = 0; i < 100 && !(File.Exists(file) && File.ReadAllText(file).Contains("-- Dump completed")); i++) Thread.Sleep(100);
+        Assert.Contains("-- Dump completed", File.ReadAllText(file));
         Assert.Contains("CREATE TABLE `ta05hplb`", File.ReadAllText(file));
         Assert.Contains("<option value=\"" + Path.GetFileName(file) + "\">", admin.Get("dxtsz.aspx"));
     }
 
     [Fact]
-    public void DownloadGivesTheFileOnlyFromTheSiteAndInsideItsFolder()
+    public void BackupDataAndRestoreDataRunTheShellAndTellAFailure()
+    {
+        DatabaseHelper.WEBSITES[1] = Site.Setting("mnconn");
+        string file = Path.Combine(Folder, "backupdata.sql");
+        Assert.Equal(1, DatabaseHelper.BackupData(file));
+        Assert.Contains("CREATE TABLE `ta05hplb`", File.ReadAllText(file));
+        Assert.Equal(1, DatabaseHelper.RestoreData(file));
+        Assert.Equal(0, DatabaseHelper.BackupData(Path.Combine(Folder, "none", "backupdata.sql")));
+        Assert.Equal(0, DatabaseHelper.RestoreData(Path.Combine(Folder, "none.sql")));
+        File.Delete(file);
+    }
+
+    [Fact]
+    public void RowWithNullValuesReadsAsEmptyAndIsBackedUpAsNull()
+    {
+        Site admin = Site.Admin();
+        Site.Sql("insert into ta05hplb (id, fvhpmc) values (900, '空值货品')");
+        Assert.Equal("空值货品||||||||||", admin.Act("dhpszget", "id", "900"));
+        admin.Act("dxtszsjbf1");
+        Site.Sql("delete from ta05hplb where id=900");
+        Assert.Contains("(900,'空值货品',NULL,NULL,NULL,NULL,NULL,NULL,NULL,NULL,NULL,NULL,NULL)", File.ReadAllText(Path.Combine(Folder, "qhdeduwggl.sql")));
+    }
+
+    [Fact]
+    public void DownloadGivesTheFileOnlyToAnAdministratorAndInsideItsFolder()
     {
         Site admin = Site.Admin();
         admin.Act("dxtszsjbf1");
         byte[] bytes = admin.Send("zdownfile.aspx?FILENAME=qhdeduwggl.sql&WEBFROM=fxtsz.aspx").Content.ReadAsByteArrayAsync().Result;
         Assert.Equal(File.ReadAllBytes(Path.Combine(Folder, "qhdeduwggl.sql")), bytes);
         Assert.Contains("此文件不存在", admin.Get("zdownfile.aspx?FILENAME=../web.config&WEBFROM=fxtsz.aspx"));
-        HttpClient stranger = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }) { BaseAddress = new Uri(Site.Url) };
-        Assert.Equal("zerror.aspx?bz=out", stranger.GetAsync("zdownfile.aspx?FILENAME=qhdeduwggl.sql&WEBFROM=fxtsz.aspx").Result.Headers.Location.OriginalString.TrimStart('/'));
+        Assert.Equal("zerror.aspx?bz=1", new Site().Send("zdownfile.aspx?FILENAME=qhdeduwggl.sql&WEBFROM=fxtsz.aspx").Headers.Location.OriginalString.TrimStart('/'));
+        admin.AddUser("op400", "1");
+        Assert.Equal("zerror.aspx?bz=2", Site.As("op400", "op400op400").Send("zdownfile.aspx?FILENAME=qhdeduwggl.sql&WEBFROM=fxtsz.aspx").Headers.Location.OriginalString.TrimStart('/'));
     }
 
     [Fact]
@@ -75,13 +100,14 @@ public class BackupTests
     }
 
     [Fact]
-    public void Button9MailsTheFirstBackup()
+    public void Button9MailsTheChosenBackup()
     {
         Site admin = Site.Admin();
         admin.Act("dxtszsjbf1");
-        string first = System.Text.RegularExpressions.Regex.Match(admin.Get("dxtsz.aspx"), "<option value=\"([^\"]+)\">").Groups[1].Value;
+        string dump = admin.Act("dxtszsjbf2").Substring("备份成功！".Length);
         string before = Site.Mails();
-        Assert.Contains(">发送成功</span>", admin.PostBack("dxtsz.aspx", "Button9").Content.ReadAsStringAsync().Result);
-        Assert.Contains("content-disposition: attachment; filename=" + first, Site.NewMails(before));
+        Assert.Contains(">发送成功</span>", admin.PostBack("dxtsz.aspx", "Button9", null, null, dump).Content.ReadAsStringAsync().Result);
+        Assert.Contains("content-disposition: attachment; filename=" + dump, Site.NewMails(before));
+        Assert.Contains(">请选择备份文件</span>", admin.PostBack("dxtsz.aspx", "Button9").Content.ReadAsStringAsync().Result);
     }
 }

@@ -37,5 +37,9 @@ public class LogTests
         Site admin = Site.Admin();
         admin.AddUser("u203", "1");
         Assert.Contains("成功添加用户：u203【用户u203】", Site.Cells(admin.Export("drzjl.aspx")));
+        // another administrator's list between this one's filter and its export changes nothing
+        string cells = Site.Cells(admin.Export("drzjl.aspx?fvczsm=u203", () => Site.Admin().Get("drzjl.aspx")));
+        Assert.Contains("成功添加用户：u203【用户u203】", cells);
+        Assert.DoesNotContain("登录成功", cells);
     }
 }

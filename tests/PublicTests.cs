@@ -1,3 +1,5 @@
+using System.IO;
+using System.Linq;
 using TALRIMEX;
 using Xunit;
 
@@ -6,12 +8,29 @@ public class PublicTests
     [Fact]
     public void DecryptStrGivesBackWhatEncryptStrMade()
     {
-        Assert.Equal("checklogin", TALDARIO_PUBLIC.DecryptStr(TALDARIO_PUBLIC.EncryptStr("checklogin")));
+        Assert.Equal("checklogin", TALDARIO_PUBLIC.DecryptStr(Site.Encrypt("checklogin"), Site.Key));
     }
 
     [Fact]
     public void GetSpellCodeGivesPinyinInitials()
     {
         Assert.Equal("ST", TALDARIO_PUBLIC.GetSpellCode("食堂"));
+    }
+
+    [Fact]
+    public void ZipFileNamesEntriesFromTheFolder()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "kkfglzip");
+        Directory.CreateDirectory(Path.Combine(folder, "sub"));
+        File.WriteAllText(Path.Combine(folder, "a.sql"), "a");
+        File.WriteAllText(Path.Combine(folder, "sub", "b.sql"), "b");
+        string zip = folder + ".zip";
+        TALDARIO_PUBLIC.ZipFile(folder, zip);
+        using (var file = new ICSharpCode.SharpZipLib.Zip.ZipFile(zip))
+        {
+            Assert.Equal(new[] { "a.sql", "sub/b.sql" }, file.Cast<ICSharpCode.SharpZipLib.Zip.ZipEntry>().Select(e => e.Name).OrderBy(n => n));
+        }
+        Directory.Delete(folder, true);
+        File.Delete(zip);
     }
 }

@@ -14,6 +14,7 @@ public class Site
 {
     public static readonly string Url = Environment.GetEnvironmentVariable("KKFGL_URL") ?? "http://127.0.0.1:8090/";
     public const string Captcha = "8888";
+    public static readonly string Key = Setting("mnkey");
     public readonly HttpClient Client;
 
     public Site()
@@ -39,10 +40,17 @@ public class Site
         return string.Join("", Enumerable.Range(0, pairs.Length / 2).Select(i => "&" + pairs[2 * i] + "=" + Uri.EscapeDataString(pairs[2 * i + 1])));
     }
 
-    // a handler job as the views send it: beduajax.aspx?act=EncryptStr(name)&...
+    // what TALDARIO_PUBLIC.EncryptStr gives on the test site, whose key is its web.config's mnkey
+    public static string Encrypt(string value)
+    {
+        return TALRIMEX.TALDARIO_PUBLIC.EncryptStr(value, Key);
+    }
+
+    // a handler job as the views send it: beduajax.aspx?act=EncryptStr(name)&...; a job that takes a captcha gets a new one first
     public string Act(string name, params string[] pairs)
     {
-        return Get("beduajax.aspx?act=" + TALRIMEX.TALDARIO_PUBLIC.EncryptStr(name) + Query(pairs));
+        if (pairs.Contains("tyzm")) Get("ztest.aspx?yzm=" + Captcha);
+        return Get("beduajax.aspx?act=" + Encrypt(name) + Query(pairs));
     }
 
     public string Login(string fvyhgh, string fvyhmm)
@@ -50,8 +58,9 @@ public class Site
         return Act("checklogin", "fvyhgh", fvyhgh, "fvyhmm", fvyhmm, "tyzm", Captcha, "auto", "false");
     }
 
-    // a WebForms postback of a page's button, with the page's hidden state, as the browser sends it
-    public HttpResponseMessage PostBack(string page, string button, HttpContent file = null)
+    // a WebForms postback of a page's button, with the page's hidden state, as the browser sends it;
+    // between loading the page and the click, another request may come (before), and a backup may be chosen
+    public HttpResponseMessage PostBack(string page, string button, HttpContent file = null, Action before = null, string chosen = null)
     {
         MultipartFormDataContent form = new MultipartFormDataContent();
         foreach (Match m in Regex.Matches(Get(page), "<input type=\"hidden\" name=\"(__\\w+)\"[^>]* value=\"([^\"]*)\""))
@@ -59,6 +68,11 @@ public class Site
             form.Add(new StringContent(WebUtility.HtmlDecode(m.Groups[2].Value)), m.Groups[1].Value);
         }
         form.Add(new StringContent(button), button);
+        if (chosen != null)
+        {
+            form.Add(new StringContent(chosen), "ListBox1");
+        }
+        before?.Invoke();
         if (file != null)
         {
             form.Add(file, "FileUpload1", "users.xls");
@@ -66,9 +80,9 @@ public class Site
         return Client.PostAsync(page, form).Result;
     }
 
-    public NPOI.SS.UserModel.ISheet Export(string page)
+    public NPOI.SS.UserModel.ISheet Export(string page, Action before = null)
     {
-        return new NPOI.HSSF.UserModel.HSSFWorkbook(PostBack(page, "Button1").Content.ReadAsStreamAsync().Result).GetSheetAt(0);
+        return new NPOI.HSSF.UserModel.HSSFWorkbook(PostBack(page, "Button1", null, before).Content.ReadAsStreamAsync().Result).GetSheetAt(0);
     }
 
     public static string Cells(NPOI.SS.UserModel.ISheet sheet)
@@ -77,11 +91,17 @@ public class Site
             .SelectMany(r => r.Cells).Select(c => c.ToString()));
     }
 
+    // an appSettings value of the test site's web.config
+    public static string Setting(string key)
+    {
+        string config = File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("KKFGL_SITE") ?? "", "web.config"));
+        return Regex.Match(config, "key=\"" + key + "\" value=\"([^\"]*)\"").Groups[1].Value;
+    }
+
     // rows of a query on the test site's database, a line a row, columns joined by |
     public static string Sql(string query)
     {
-        string config = File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("KKFGL_SITE"), "web.config"));
-        string[] c = Regex.Match(config, "key=\"mnconn\" value=\"([^\"]*)\"").Groups[1].Value.Split('|');
+        string[] c = Setting("mnconn").Split('|');
         using (var con = new MySql.Data.MySqlClient.MySqlConnection("server=" + c[1] + ";user id=" + c[2] + ";password=" + c[3] + ";database=" + c[4]))
         {
             con.Open();

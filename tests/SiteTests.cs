@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class SiteTests
@@ -17,13 +18,17 @@ public class SiteTests
         Assert.Equal("操作失败，请重新登录!", site.Act("dyhglget", "id", "1"));
         Assert.Contains("登录成功", site.Login("admin", "adminadmin"));
         Assert.StartsWith("admin|管理员|0|", site.Act("dyhglget", "id", "1"));
+        // a captcha serves one try: the same code again is refused
+        Assert.Equal("服务器无法支持Session验证码", site.Get("beduajax.aspx?act=" + Site.Encrypt("checklogin")
+            + Site.Query("fvyhgh", "admin", "fvyhmm", "adminadmin", "tyzm", Site.Captcha, "auto", "false")));
     }
 
     [Fact]
-    public void LogoutClosesTheSession()
+    public void LogoutFromTheMenuClosesTheSession()
     {
         Site site = Site.Admin();
-        Assert.Equal("成功退出登录!", site.Act("logout"));
+        string act = Regex.Match(site.Get("ekcck.aspx"), "loginout\\('(\\w+)'\\)").Groups[1].Value;
+        Assert.Equal("成功退出登录!", site.Get("beduajax.aspx?act=" + act));
         Assert.Equal("操作失败，请重新登录!", site.Act("dyhglget", "id", "1"));
     }
 

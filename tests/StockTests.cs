@@ -10,9 +10,9 @@ public class StockTests
         return admin.Act("erkczget", "zjm", name);
     }
 
-    static string StockIn(Site site, string goods, string count, string fizrst, string ftyxrq = "2027A01A31")
+    static string StockIn(Site site, string goods, string count, string fizrst, string ftyxrq = "2027A01A31", string fvbzsm = "无")
     {
-        return site.Act("erkczedit", "fvhpmc", goods, "ftyxrq", ftyxrq, "firksl", count, "fdjhjz", "3.5", "fvbzsm", "无", "fizrst", fizrst);
+        return site.Act("erkczedit", "fvhpmc", goods, "ftyxrq", ftyxrq, "firksl", count, "fdjhjz", "3.5", "fvbzsm", fvbzsm, "fizrst", fizrst);
     }
 
     static string Canteen(Site admin, string name)
@@ -73,9 +73,10 @@ public class StockTests
     {
         Site admin = Site.Admin();
         string goods = Goods(admin, "g502");
-        Assert.Equal("成功入库", StockIn(admin, goods, "10", "0"));
+        Assert.Equal("成功入库", StockIn(admin, goods, "10", "0", "2027A01A31", "\"加急\"单"));
         string list = admin.Get("ekcck.aspx?fvcode=g502");
         Assert.Contains("<td >g502</td>", list);
+        Assert.Contains("<td >&quot;加急&quot;单</td>", list);
         Assert.Contains("<td align=\"right\" >10</td>\r\n<td align=\"right\" >￥3.50</td>\r\n<td align=\"right\" >￥35.00</td>\r\n<td >2027-01-31</td>", list);
         Assert.Contains("共1 条记录&nbsp;&nbsp;&nbsp;&nbsp;总价值：￥35.00元", list);
     }
@@ -160,8 +161,11 @@ public class StockTests
     {
         Site admin = Site.Admin();
         StockIn(admin, Goods(admin, "g509"), "10", "0");
-        string cells = Site.Cells(admin.Export("ekcck.aspx?fvcode=g509"));
+        StockIn(admin, Goods(admin, "g510"), "1", "0");
+        // another user's list between this one's filter and its export changes nothing
+        string cells = Site.Cells(admin.Export("ekcck.aspx?fvcode=g509", () => Site.Admin().Get("ekcck.aspx")));
         Assert.Contains("|g509|", cells);
+        Assert.DoesNotContain("|g510|", cells);
         Assert.Contains("|10|￥3.50|￥35.00|2027-01-31|管理员|无|", cells);
         Assert.Contains("总金额：￥35.00元", cells);
     }

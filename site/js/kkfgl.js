@@ -10,13 +10,15 @@ function XSENDAJAX(url) {
                     window.location.reload();
                 }
             }, 1000);
+        } else {
+            $("#yzmimg").click();   // a used captcha is void: show a new one
         }
     });
 }
 
-// the nav menu's 退出登录; the act is TALDARIO_PUBLIC.EncryptStr("logout")
-function loginout() {
-    $.get("beduajax.aspx?act=C948C5C00BB9E136", function () {
+// the nav menu's 退出登录; act is TALDARIO_PUBLIC.EncryptStr("logout"), which NavMenu hands in
+function loginout(act) {
+    $.get("beduajax.aspx?act=" + act, function () {
         window.location.href = "index.aspx";
     });
 }

@@ -100,7 +100,7 @@ namespace TALRIMEX
         /// <returns>加密后字符串</returns>
         public static string EncryptStr(string _source)
         {
-            return EncryptStr(_source, "PLACEHOLDER_KEY_");
+            return EncryptStr(_source, ConfigurationManager.AppSettings["mnkey"]);
         }
         /// <summary>
         /// 加密字符串，可以自定义密钥
@@ -153,7 +153,7 @@ namespace TALRIMEX
         /// <returns>明文字符串</returns>
         public static string DecryptStr(string _source)
         {
-            return DecryptStr(_source, "PLACEHOLDER_KEY_");
+            return DecryptStr(_source, ConfigurationManager.AppSettings["mnkey"]);
         }
         /// <summary>
         /// 解密字符串 可自定义密钥
@@ -686,7 +686,7 @@ namespace TALRIMEX
             NavMenu_ += "        <div class=\"button-s iconfont\" id=\"navoffbtn\" title=\" 关闭导航菜单\" style=\"cursor:pointer;\">&#xe708;</div>\r\n";
             NavMenu_ += "      </div>\r\n";
             NavMenu_ += "      <div class=\"user\">\r\n";
-            NavMenu_ += " <div class=\"user-id\">工号： " + HttpContext.Current.Session["qkfglfvyhgh"] + "【 " + HttpContext.Current.Session["qkfglfvyhxm"] + "】</div>";
+            NavMenu_ += " <div class=\"user-id\">工号： " + HttpUtility.HtmlEncode(Convert.ToString(HttpContext.Current.Session["qkfglfvyhgh"])) + "【 " + HttpUtility.HtmlEncode(Convert.ToString(HttpContext.Current.Session["qkfglfvyhxm"])) + "】</div>";
             switch (Convert.ToString(HttpContext.Current.Session["qkfglfiyhlx"]))
             {
                 case "0":
@@ -747,7 +747,7 @@ namespace TALRIMEX
                     NavMenu_ += "          <div class=\"item-img iconfont\">&#xe738;</div>\r\n";
                     NavMenu_ += "          <div class=\"item-txt\">欢迎页面</div>\r\n";
                     NavMenu_ += "        </a>\r\n";
-                    NavMenu_ += "          <div class=\"item\" id=\"exit\"  onclick=\"loginout();\" style=\"cursor:pointer;\">\r\n";
+                    NavMenu_ += "          <div class=\"item\" id=\"exit\"  onclick=\"loginout('" + EncryptStr("logout") + "');\" style=\"cursor:pointer;\">\r\n";
                     NavMenu_ += "          <div class=\"item-img iconfont\">&#xe70b;</div>\r\n";
                     NavMenu_ += "          <div class=\"item-txt\" >退出登录</div>\r\n";
                     NavMenu_ += "        </div>\r\n";
@@ -779,7 +779,7 @@ namespace TALRIMEX
                     NavMenu_ += "          <div class=\"item-img iconfont\">&#xe738;</div>\r\n";
                     NavMenu_ += "          <div class=\"item-txt\">欢迎页面</div>\r\n";
                     NavMenu_ += "        </a>\r\n";
-                    NavMenu_ += "          <div class=\"item\" id=\"exit\" onclick=\"loginout();\" style=\"cursor:pointer;\">\r\n";
+                    NavMenu_ += "          <div class=\"item\" id=\"exit\" onclick=\"loginout('" + EncryptStr("logout") + "');\" style=\"cursor:pointer;\">\r\n";
                     NavMenu_ += "          <div class=\"item-img iconfont\">&#xe70b;</div>\r\n";
                     NavMenu_ += "          <div class=\"item-txt\" >退出登录</div>\r\n";
                     NavMenu_ += "        </div>\r\n";
@@ -884,7 +884,7 @@ namespace TALRIMEX
 
                     byte[] buffer = new byte[fs.Length];
                     fs.Read(buffer, 0, buffer.Length);
-                    string tempfile = file.Substring(staticFile.LastIndexOf("\\") + 1);
+                    string tempfile = file.Substring(staticFile.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                     ZipEntry entry = new ZipEntry(tempfile);
 
                     entry.DateTime = DateTime.Now;

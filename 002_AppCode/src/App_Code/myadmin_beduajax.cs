@@ -62,6 +62,8 @@ public partial class myadmin_beduajax : System.Web.UI.Page
             {
                 return "验证码错误!";
             }
+            //验证码只可使用一次
+            System.Web.HttpContext.Current.Session["qkfglverify"] = "";
 
         }
         else
@@ -69,6 +71,11 @@ public partial class myadmin_beduajax : System.Web.UI.Page
             if ((Convert.ToString(System.Web.HttpContext.Current.Session["qkfglfvyhgh"]) == "") || (Convert.ToString(System.Web.HttpContext.Current.Session["qkfglfvyhgh"]) == null))
             {
                 return "操作失败，请重新登录!";
+            }
+            //系统设置类(d开头)仅限管理员
+            if (act_qkfgl.StartsWith("d") && QHDEDUPAGE.ScanAdmin("0").Length > 1)
+            {
+                return "操作失败，越权越位!";
             }
         }
         //连接库
@@ -193,6 +200,13 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                 break;
             //修改密码
             case "zrepass1":
+                //重置链接十分钟内有效
+                DateTime linktime;
+                if (!DateTime.TryParse(TALRIMEX.TALDARIO_PUBLIC.DecryptStr(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["usertime"])), out linktime) || linktime < System.DateTime.Now)
+                {
+                    str = "重置密码失败，链接已超过十分钟";
+                    break;
+                }
                 sql = "  fvyhmm = '" + TALRIMEX.TALDARIO_PUBLIC.GetMd5Str(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhmm"])) + "'   ";
                 retnum = DatabaseHelper.UpdateRecord("ta01yhmd", sql, "   id=" + SqlNumber(TALRIMEX.TALDARIO_PUBLIC.DecryptStr(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]))));
                 if (retnum > 0)
@@ -353,7 +367,12 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                 {
                     callbackstr = System.Web.HttpContext.Current.Server.MapPath("/" + System.Configuration.ConfigurationManager.AppSettings["mnpath"].ToString() + "/") + fileurll2;
                     jsondata = "mysqldump -u " + DatabaseHelper.GetuserSaName() + "  -p" + DatabaseHelper.GetPassword() + "    " + DatabaseHelper.GetMysqlName() + "  >" + callbackstr;
-                    DatabaseHelper.Startshell(jsondata);
+                    if (DatabaseHelper.Startshell(jsondata) != 0)
+                    {
+                        str = "备份数据失败！";
+                        callbackstr = "";
+                        break;
+                    }
                     str = "备份成功！" + fileurll2;
                     callbackstr = "备份成功！" + fileurll2;
                 }

@@ -13,6 +13,13 @@ public partial class _zdownfile : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
+        //仅限登录的管理员下载
+        string jsl = QHDEDUPAGE.ScanAdmin("0");
+        if (jsl.Length > 1)
+        {
+            Response.Redirect(jsl);
+            Response.End();
+        }
         int g = 0;
 
         if (System.Web.HttpContext.Current.Request.ServerVariables["HTTP_REFERER"] == null) g++;

@@ -82,7 +82,7 @@ public partial class UserManagePage : System.Web.UI.Page
     }
 
     // 用户列表
-    public static string flist()
+    public string flist()
     {
         int ixunh = Convert.ToInt32(DatabaseHelper.GetIdContent("ta01yhmd", "fisize", " id=" + Convert.ToString(System.Web.HttpContext.Current.Session["qkfglid"])));
 
@@ -180,11 +180,11 @@ public partial class UserManagePage : System.Web.UI.Page
             string mystring0A = mystring0 + mystring0;
             mystring0A = TALRIMEX.TALDARIO_PUBLIC.GetMd5Str(mystring0A);
 
-            r = r + "<tr title=\"" + Convert.ToString(ds.Tables[0].Rows[i]["fvyhsj"]) + "\r\n" + Convert.ToString(ds.Tables[0].Rows[i]["fvyhyx"]) + "\r\n" + Convert.ToString(ds.Tables[0].Rows[i]["fvyhsm"]) + "\" bgcolor=\"#FFFFFF\" align=\"center\" onmouseover=\"javascript: this.bgColor='#C3E5EF';\"  onmouseout=\"javascript: this.bgColor='#FFFFFF';\">";
+            r = r + "<tr title=\"" + HttpUtility.HtmlEncode(Convert.ToString(ds.Tables[0].Rows[i]["fvyhsj"]) + "\r\n" + Convert.ToString(ds.Tables[0].Rows[i]["fvyhyx"]) + "\r\n" + Convert.ToString(ds.Tables[0].Rows[i]["fvyhsm"])) + "\" bgcolor=\"#FFFFFF\" align=\"center\" onmouseover=\"javascript: this.bgColor='#C3E5EF';\"  onmouseout=\"javascript: this.bgColor='#FFFFFF';\">";
             r = r + "<td >" + Convert.ToString(pageSize * (pageIndex - 1) + i + 1) + "</td>";
             r = r + "<td >" + Convert.ToString(ds.Tables[0].Rows[i]["id"]) + "</td>\r\n";
-            r = r + "<td style=\"word-wrap:break-word;\">" + Convert.ToString(ds.Tables[0].Rows[i]["fvyhgh"]) + "</td>\r\n";
-            r = r + "<td style=\"word-wrap:break-word;\"><font  color=\"" + ("1" == Convert.ToString(ds.Tables[0].Rows[i]["fbsfky"]) ? "" : "red") + "\">" + Convert.ToString(ds.Tables[0].Rows[i]["fvyhxm"]) + "</font></td>\r\n";
+            r = r + "<td style=\"word-wrap:break-word;\">" + HttpUtility.HtmlEncode(Convert.ToString(ds.Tables[0].Rows[i]["fvyhgh"])) + "</td>\r\n";
+            r = r + "<td style=\"word-wrap:break-word;\"><font  color=\"" + ("1" == Convert.ToString(ds.Tables[0].Rows[i]["fbsfky"]) ? "" : "red") + "\">" + HttpUtility.HtmlEncode(Convert.ToString(ds.Tables[0].Rows[i]["fvyhxm"])) + "</font></td>\r\n";
             r = r + "<td style=\"word-wrap:break-word;\">" + TALRIMEX.TALDARIO_PUBLIC.Readfiyhlx(Convert.ToString(ds.Tables[0].Rows[i]["fiyhlx"])) + "</td>\r\n";
           
             if (Convert.ToString(QHDEDUPAGE.IsWap()).ToLower() == "true")
@@ -212,8 +212,8 @@ public partial class UserManagePage : System.Web.UI.Page
             r = r + "<td  colspan =\"8\" >\r\n";
             r = r + "共" + iicount + " 条记录&nbsp;&nbsp;&nbsp;&nbsp;";
             r = r + "<input name=\"button3\" type=\"button\" class=\"btn btn-primary\" id=\"button3\" value=\"全部记录\" onclick =\"javascript:return ZALLRZ()\"/>&nbsp;&nbsp;<input name=\"button4\" type=\"button\" class=\"btn btn-primary\" id=\"button4\" value=\"按条件查询\" onclick =\"javascript:return ZJLCX()\"/></br>\r\n";
-            r = r + "按工号查询<input type=\"text\" size=\"20\" name=\"fvyhgh1\" id=\"fvyhgh1\" value=\"" + tsql1 + "\"  />\r\n";
-            r = r + "按姓名查询<input type=\"text\" size=\"20\" name=\"fvyhxm1\" id=\"fvyhxm1\" value=\"" + tsql2 + "\"  /></br>\r\n";
+            r = r + "按工号查询<input type=\"text\" size=\"20\" name=\"fvyhgh1\" id=\"fvyhgh1\" value=\"" + HttpUtility.HtmlEncode(tsql1) + "\"  />\r\n";
+            r = r + "按姓名查询<input type=\"text\" size=\"20\" name=\"fvyhxm1\" id=\"fvyhxm1\" value=\"" + HttpUtility.HtmlEncode(tsql2) + "\"  /></br>\r\n";
 
 
             r = r + "</td>\r\n";
@@ -367,6 +367,7 @@ public partial class UserManagePage : System.Web.UI.Page
 
 
         //写数据
+        flist();//本次请求的查询语句
         string conn = DatabaseHelper.GetConnstr();
         MySqlConnection myconnection = new MySqlConnection(conn);
         myconnection.Open();
@@ -525,7 +526,7 @@ public partial class UserManagePage : System.Web.UI.Page
                             string mystring0A = mystring0 + mystring0;
                             mystring0A = TALRIMEX.TALDARIO_PUBLIC.GetMd5Str(mystring0A);
                             fvqfxsh = fvqfxsh + " '" + mystring0A + "',  ";
-                            fvqfxsh = fvqfxsh + " '" + MySqlHelper.EscapeString((row.GetCell(3)).ToString()) + "',  ";
+                            fvqfxsh = fvqfxsh + " '" + MySqlHelper.EscapeString(Convert.ToString(row.GetCell(3))) + "',  ";
 
 
 
@@ -557,7 +558,7 @@ public partial class UserManagePage : System.Web.UI.Page
                             }
                             else
                             {
-                                fvqfxsh = fvqfxsh + " '" + MySqlHelper.EscapeString((row.GetCell(9)).ToString()) + "',  ";
+                                fvqfxsh = fvqfxsh + " '" + MySqlHelper.EscapeString((row.GetCell(11)).ToString()) + "',  ";
                             }
 
                             fvqfxsh = fvqfxsh + "  b'1' ";
@@ -591,5 +592,5 @@ public partial class UserManagePage : System.Web.UI.Page
     }
     # endregion
 
-    public static string sql = "";
+    public string sql = "";
 }

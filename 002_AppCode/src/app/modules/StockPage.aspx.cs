@@ -23,9 +23,9 @@ public partial class StockPage : System.Web.UI.Page
 {
     public string tempnavmenu = "";  //头菜单
     public static string webfilename1 = "";//页面名称
-    public static string sql = "";        //SQL语句
+    public string sql = "";        //SQL语句
     public static string temp = ""; //临时使用
-    public static string UserType = "";   //类型
+    public string UserType = "";   //类型
     public string copystr = "";   //版权信息
     public string titlestr = "";   //系统标题
     public string ListOrder = "";   //频率刷新
@@ -51,7 +51,7 @@ public partial class StockPage : System.Web.UI.Page
         ExpiryDate = d1.AddDays(30).ToString("yyyy-MM-dd");
         fizrst = DatabaseHelper.RListfizrst("0", "1");
     }
-    public static string flist()
+    public string flist()
     {
         int ftimax1 = Convert.ToInt32(DatabaseHelper.GetIdContent("ta01yhmd", "fisize", " id=" + Convert.ToString(HttpContext.Current.Session["qkfglid"])));
         Int32 pagesize = ftimax1;
@@ -199,14 +199,14 @@ public partial class StockPage : System.Web.UI.Page
             webstr = webstr + "<tr  bgcolor=\"#FFFFFF\" align=\"center\" onmouseover=\"javascript: this.bgColor='#C3E5EF';\"  onmouseout=\"javascript: this.bgColor='#FFFFFF';\">";
             webstr = webstr + "<td >" + Convert.ToString(Convert.ToInt32(pagesize)*(Convert.ToInt32(pageinde) - 1) + i + 1) + "</td>";
             webstr = webstr + "<td >" + (Convert.ToString(myDs.Tables[0].Rows[i]["id"])) + "</td>\r\n";
-            webstr = webstr + "<td >" + (Convert.ToString(DatabaseHelper.GetIdContent("ta05hplb", "fvhpmc", " id=" + Convert.ToString(myDs.Tables[0].Rows[i]["fihpid"])))) + "</td>\r\n";
+            webstr = webstr + "<td >" + HttpUtility.HtmlEncode(Convert.ToString(DatabaseHelper.GetIdContent("ta05hplb", "fvhpmc", " id=" + Convert.ToString(myDs.Tables[0].Rows[i]["fihpid"])))) + "</td>\r\n";
             webstr = webstr + "<td >" + (Convert.ToString(myDs.Tables[0].Rows[i]["fvrkbm"])) + "</td>\r\n";
             webstr = webstr + "<td align=\"right\" >" + (Convert.ToString(myDs.Tables[0].Rows[i]["fikcsl"])) + "</td>\r\n";
             webstr = webstr + "<td align=\"right\" >￥" + (Convert.ToString(myDs.Tables[0].Rows[i]["fdkcjz"])) + "</td>\r\n";
             webstr = webstr + "<td align=\"right\" >￥" + (Convert.ToInt32(myDs.Tables[0].Rows[i]["fikcsl"]) * Convert.ToDecimal(myDs.Tables[0].Rows[i]["fdkcjz"])) + "</td>\r\n";
             webstr = webstr + "<td >" + Convert.ToDateTime(myDs.Tables[0].Rows[i]["ftyxrq"]).ToString("yyyy-MM-dd") + "</td>\r\n";
-            webstr = webstr + "<td >" + (Convert.ToString(DatabaseHelper.GetIdContent("ta01yhmd", "fvyhxm", " id=" + Convert.ToString(myDs.Tables[0].Rows[i]["firkid"])))) + "</td>\r\n";
-            webstr = webstr + "<td >" + (Convert.ToString(myDs.Tables[0].Rows[i]["fvbzsm"])) + "</td>\r\n";
+            webstr = webstr + "<td >" + HttpUtility.HtmlEncode(Convert.ToString(DatabaseHelper.GetIdContent("ta01yhmd", "fvyhxm", " id=" + Convert.ToString(myDs.Tables[0].Rows[i]["firkid"])))) + "</td>\r\n";
+            webstr = webstr + "<td >" + HttpUtility.HtmlEncode(Convert.ToString(myDs.Tables[0].Rows[i]["fvbzsm"])) + "</td>\r\n";
             fiszj=fiszj+ System.Convert.ToInt32(myDs.Tables[0].Rows[i]["fikcsl"])* System.Convert.ToDecimal(myDs.Tables[0].Rows[i]["fdkcjz"]);
 
             if (UserType == "1")
@@ -372,6 +372,7 @@ public partial class StockPage : System.Web.UI.Page
             cell.CellStyle = cellstyle;
         }
         //内容
+        flist();//本次请求的查询语句
         string connstr = DatabaseHelper.GetConnstr();
         MySqlConnection connection = new MySqlConnection(connstr);
         connection.Open();

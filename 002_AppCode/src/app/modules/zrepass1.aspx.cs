@@ -24,7 +24,7 @@ public partial class zrepass1 : System.Web.UI.Page
         //执行生成JS
         if (!IsPostBack)
         {
-        string webstr = TALRIMEX.TALDARIO_PUBLIC.Put_FormCheckJs("act|16|页面错误！,id|16|页面错误！,fvyhmm|4|密码须8位以上|8,fvyhmm1|4|请确认新密码！|8,tyzm|0|请输入验证码！,fvyhmm|7|新密码和确认密码必须相同|fvyhmm1");
+        string webstr = TALRIMEX.TALDARIO_PUBLIC.Put_FormCheckJs("act|16|页面错误！,id|16|页面错误！,usertime|16|页面错误！,fvyhmm|4|密码须8位以上|8,fvyhmm1|4|请确认新密码！|8,tyzm|0|请输入验证码！,fvyhmm|7|新密码和确认密码必须相同|fvyhmm1");
         JS_div.InnerHtml = webstr;
         }
         titlestr = DatabaseHelper.ReadTitle();

@@ -25,7 +25,7 @@ public partial class OperationLogPage : System.Web.UI.Page
     public string WebAct = TALRIMEX.TALDARIO_PUBLIC.EncryptStr("drzjldele");
 
     public static string webfilename1 = "";
-    public static string sql = "";
+    public string sql = "";
 
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -47,7 +47,7 @@ public partial class OperationLogPage : System.Web.UI.Page
         titlestr = DatabaseHelper.ReadTitle();
     }
 
-    public static string flist()
+    public string flist()
     {
         Int32 E0 = System.Convert.ToInt32(DatabaseHelper.GetIdContent("ta01yhmd", "fisize", " id=" + Convert.ToString(HttpContext.Current.Session["qkfglid"])));
 
@@ -394,6 +394,7 @@ public partial class OperationLogPage : System.Web.UI.Page
         }
 
 
+        flist();//本次请求的查询语句
         String myConnectionStr = DatabaseHelper.GetConnstr();
         MySqlConnection myConnection = new MySqlConnection(myConnectionStr);
         myConnection.Open();

@@ -91,7 +91,13 @@ public class BackupPage : System.Web.UI.Page
     protected void Button9_Click(object sender, EventArgs e)
     {
         string path = HttpContext.Current.Server.MapPath("~") + "/" + System.Configuration.ConfigurationManager.AppSettings["mnpath"].ToString() + "/";
-        string filenameuse1 = path + ListBox1.Items[0].Text;
+        ListItem picked = ListBox1.Items.FindByValue(Convert.ToString(Request.Form[ListBox1.UniqueID]));//选中的备份文件
+        if (picked == null)
+        {
+            StatusMessage.InnerHtml = "请选择备份文件";
+            return;
+        }
+        string filenameuse1 = path + picked.Text;
         EmailSender email = new EmailSender("backup@mail.example", "数据备份服务", "系统备份文件", "邮件内容:系统备份文件，ASPX发送邮件:" + Convert.ToString(HttpContext.Current.Request.ServerVariables["HTTP_REFERER"]), filenameuse1, "backup-copy@mail.example");
         bool sendresult = email.Send();
         if (sendresult == true)

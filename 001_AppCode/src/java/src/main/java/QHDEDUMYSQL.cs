@@ -295,7 +295,11 @@ public class DatabaseHelper
             zdlsz = "";
             for (iz = 0; iz < zds; iz++)
             {
-                if (splitPath[iz].IndexOf("int") > -1)
+                if (tbdata.IsDBNull(iz))
+                {
+                    zdlsz = zdlsz + ",NULL";
+                }
+                else if (splitPath[iz].IndexOf("int") > -1)
                 {
                     zdlsz = zdlsz + "," + tbdata.GetValue(iz);
                 }
@@ -350,8 +354,8 @@ public class DatabaseHelper
         workingDirectory = GetMysqlPath();
         try
         {
-            StartCmd(workingDirectory, cmd);
-            iok = 1;
+            //linux下用shell执行，返回0为成功
+            iok = (workingDirectory == "linux" ? Startshell(cmd) : StartCmd(workingDirectory, cmd)) == 0 ? 1 : 0;
         }
         catch
         {
@@ -373,9 +377,8 @@ public class DatabaseHelper
             cmd = string.Format("mysql --host={0} --default-character-set=utf8 --port=3306 --user={1} --password={2} {3}<{4}", GetMysqlIp(), GetuserSaName(), GetPassword(), GetMysqlName(), fileName);
             string workingDirectory;
             workingDirectory = GetMysqlPath();
-            StartCmd(workingDirectory, cmd);
-
-            iok = 1;
+            //linux下用shell执行，返回0为成功
+            iok = (workingDirectory == "linux" ? Startshell(cmd) : StartCmd(workingDirectory, cmd)) == 0 ? 1 : 0;
         }
         catch
         {
@@ -387,7 +390,7 @@ public class DatabaseHelper
     /// <summary>
     /// 开始执行cmd
     /// </summary>
-    public static void StartCmd(string workingDirectory, string command)
+    public static int StartCmd(string workingDirectory, string command)
     {
         System.Diagnostics.Process process = new System.Diagnostics.Process();
         process.StartInfo.FileName = "cmd.exe";
@@ -401,12 +404,14 @@ public class DatabaseHelper
         //向cmd窗口写入命令
         process.StandardInput.WriteLine(command);
         process.StandardInput.WriteLine("exit");
+        process.WaitForExit();//等待执行完成
+        return process.ExitCode;
     }
 
     /// <summary>
     ///开始执行shell
     /// </summary>
-    public static void Startshell(string shell)
+    public static int Startshell(string shell)
     {
         System.Diagnostics.Process process = new System.Diagnostics.Process();
         process.StartInfo.FileName = "sh";
@@ -419,6 +424,8 @@ public class DatabaseHelper
         //向shell写入命令
         process.StandardInput.WriteLine(shell);
         process.StandardInput.WriteLine("exit");
+        process.WaitForExit();//等待执行完成
+        return process.ExitCode;
     }
 
     /// <summary>
@@ -673,7 +680,7 @@ public class DatabaseHelper
         MySqlDataReader dr = cmd.ExecuteReader();
         while (dr.Read())
         {
-            ss = dr.GetString(ZDM);
+            ss = dr.IsDBNull(dr.GetOrdinal(ZDM)) ? "" : dr.GetString(ZDM);
         }
         cmd.Dispose();
         dr.Close();
@@ -865,7 +872,7 @@ public class DatabaseHelper
         userListStr = userListStr + "<option value=\"\">请选择</option>\r\n";
         for (int i = 0; i < TbList.Tables[0].Rows.Count; i++)
         {
-            userListStr = userListStr + "<option " + (Convert.ToString(tbsource.Tables[0].Rows[i]["fvhplb"]) == fvhplb ? "  selected =\"selected\" " : "") + " value=\"" + Convert.ToString(TbList.Tables[0].Rows[i]["fvhplb"]) + "\">" + Convert.ToString(TbList.Tables[0].Rows[i]["fvhplb"]) + "</option>\r\n";
+            userListStr = userListStr + "<option " + (Convert.ToString(tbsource.Tables[0].Rows[i]["fvhplb"]) == fvhplb ? "  selected =\"selected\" " : "") + " value=\"" + HttpUtility.HtmlEncode(Convert.ToString(TbList.Tables[0].Rows[i]["fvhplb"])) + "\">" + HttpUtility.HtmlEncode(Convert.ToString(TbList.Tables[0].Rows[i]["fvhplb"])) + "</option>\r\n";
         }
         tbsource.Dispose();
         TbList.Dispose();
@@ -892,7 +899,7 @@ public class DatabaseHelper
         userListStr = userListStr + "<option value=\"\">请选择</option>\r\n";
         for (int i = 0; i < TbList.Tables[0].Rows.Count; i++)
         {
-            userListStr = userListStr + "<option " + (Convert.ToString(tbsource.Tables[0].Rows[i]["fvghsm"]) == fvghsm ? "  selected =\"selected\" " : "") + "  value=\"" + Convert.ToString(TbList.Tables[0].Rows[i]["fvghsm"]) + "\">" + Convert.ToString(TbList.Tables[0].Rows[i]["fvghsm"]) + "</option>\r\n";
+            userListStr = userListStr + "<option " + (Convert.ToString(tbsource.Tables[0].Rows[i]["fvghsm"]) == fvghsm ? "  selected =\"selected\" " : "") + "  value=\"" + HttpUtility.HtmlEncode(Convert.ToString(TbList.Tables[0].Rows[i]["fvghsm"])) + "\">" + HttpUtility.HtmlEncode(Convert.ToString(TbList.Tables[0].Rows[i]["fvghsm"])) + "</option>\r\n";
         }
         tbsource.Dispose();
         TbList.Dispose();
@@ -918,7 +925,7 @@ public class DatabaseHelper
         userListStr = userListStr + "<option value=\"\">请选择</option>\r\n";
         for (int i = 0; i < TbList.Tables[0].Rows.Count; i++)
         {
-            userListStr = userListStr + "<option " + (Convert.ToString(tbsource.Tables[0].Rows[i]["fvscsm"]) == fvscsm ? "  selected =\"selected\" " : "") + " value=\"" + Convert.ToString(TbList.Tables[0].Rows[i]["fvscsm"]) + "\">" + Convert.ToString(TbList.Tables[0].Rows[i]["fvscsm"]) + "</option>\r\n";
+            userListStr = userListStr + "<option " + (Convert.ToString(tbsource.Tables[0].Rows[i]["fvscsm"]) == fvscsm ? "  selected =\"selected\" " : "") + " value=\"" + HttpUtility.HtmlEncode(Convert.ToString(TbList.Tables[0].Rows[i]["fvscsm"])) + "\">" + HttpUtility.HtmlEncode(Convert.ToString(TbList.Tables[0].Rows[i]["fvscsm"])) + "</option>\r\n";
         }
         tbsource.Dispose();
         TbList.Dispose();
@@ -944,7 +951,7 @@ public class DatabaseHelper
         userListStr = userListStr + "<option value=\"\">请选择</option>\r\n";
         for (int i = 0; i < TbList.Tables[0].Rows.Count; i++)
         {
-            userListStr = userListStr + "<option " + (Convert.ToString(tbsource.Tables[0].Rows[i]["id"]) == firkid ? "  selected =\"selected\" " : "") + " value=\"" + Convert.ToString(TbList.Tables[0].Rows[i]["id"]) + "\">" + Convert.ToString(TbList.Tables[0].Rows[i]["fvyhgh"]) + "--" + Convert.ToString(TbList.Tables[0].Rows[i]["fvyhxm"]) + "</option>\r\n";
+            userListStr = userListStr + "<option " + (Convert.ToString(tbsource.Tables[0].Rows[i]["id"]) == firkid ? "  selected =\"selected\" " : "") + " value=\"" + Convert.ToString(TbList.Tables[0].Rows[i]["id"]) + "\">" + HttpUtility.HtmlEncode(Convert.ToString(TbList.Tables[0].Rows[i]["fvyhgh"])) + "--" + HttpUtility.HtmlEncode(Convert.ToString(TbList.Tables[0].Rows[i]["fvyhxm"])) + "</option>\r\n";
         }
         tbsource.Dispose();
         TbList.Dispose();
@@ -970,7 +977,7 @@ public class DatabaseHelper
         userListStr = userListStr + "<option value=\"\">请选择</option>\r\n";
         for (int i = 0; i < TbList.Tables[0].Rows.Count; i++)
         {
-            userListStr = userListStr + "<option " + (Convert.ToString(tbsource.Tables[0].Rows[i]["id"]) == fvhpid ? "  selected =\"selected\" " : "") + " value=\"" + Convert.ToString(TbList.Tables[0].Rows[i]["id"]) + "\">" + Convert.ToString(TbList.Tables[0].Rows[i]["fvhpmc"]) + "</option>\r\n";
+            userListStr = userListStr + "<option " + (Convert.ToString(tbsource.Tables[0].Rows[i]["id"]) == fvhpid ? "  selected =\"selected\" " : "") + " value=\"" + Convert.ToString(TbList.Tables[0].Rows[i]["id"]) + "\">" + HttpUtility.HtmlEncode(Convert.ToString(TbList.Tables[0].Rows[i]["fvhpmc"])) + "</option>\r\n";
         }
         tbsource.Dispose();
         TbList.Dispose();
@@ -1010,7 +1017,7 @@ public class DatabaseHelper
         }
         for (int i = 0; i < TbList.Tables[0].Rows.Count; i++)
         {
-            userListStr = userListStr + "<option  " + (ls == (Convert.ToString(TbList.Tables[0].Rows[i]["id"])) ? " selected=\"selected\" " : "") + " value=\"" + Convert.ToString(TbList.Tables[0].Rows[i]["id"]) + "\">" + Convert.ToString(TbList.Tables[0].Rows[i]["id"]) + "--" + Convert.ToString(TbList.Tables[0].Rows[i]["fvstmc"]) + "</option>\r\n";
+            userListStr = userListStr + "<option  " + (ls == (Convert.ToString(TbList.Tables[0].Rows[i]["id"])) ? " selected=\"selected\" " : "") + " value=\"" + Convert.ToString(TbList.Tables[0].Rows[i]["id"]) + "\">" + Convert.ToString(TbList.Tables[0].Rows[i]["id"]) + "--" + HttpUtility.HtmlEncode(Convert.ToString(TbList.Tables[0].Rows[i]["fvstmc"])) + "</option>\r\n";
         }
         tbsource.Dispose();
         TbList.Dispose();
