@@ -11,7 +11,7 @@ function XSENDAJAX(url) {
                 }
             }, 1000);
         } else {
-            $("#yzmimg").click();   // a used captcha is void: show a new one
+            $("#yzmimg").click();   // a failed try gets a new captcha: a used one is void
         }
     });
 }
