@@ -72,11 +72,11 @@ public class Site
         {
             form.Add(new StringContent(chosen), "ListBox1");
         }
-        before?.Invoke();
         if (file != null)
         {
             form.Add(file, "FileUpload1", "users.xls");
         }
+        before?.Invoke();
         return Client.PostAsync(page, form).Result;
     }
 
