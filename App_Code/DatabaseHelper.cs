@@ -804,7 +804,7 @@ public class DatabaseHelper
         ss = "";
         while (dr.Read())
         {
-            if (Convert.ToString(dr.GetString("id")) == SeleID)
+            if (dr.GetString("id") == SeleID)
             {
                 ss = " selected=\"selected\" ";
             }
@@ -814,11 +814,11 @@ public class DatabaseHelper
             }
             if (STable.ToLower() == "ta01yhmd" && SField.ToLower() == "fvyhxm")
             {
-                contentstr = contentstr + "<option value =\"" + Convert.ToString(Convert.ToString(dr.GetString("id"))) + "\"  " + ss + ">" + Convert.ToString(Convert.ToString(dr.GetString(SField))) + "--" + Convert.ToString(Convert.ToString(dr.GetString("fvyhgh"))) + "</option>";
+                contentstr = contentstr + "<option value =\"" + dr.GetString("id") + "\"  " + ss + ">" + dr.GetString(SField) + "--" + dr.GetString("fvyhgh") + "</option>";
             }
             else
             {
-                contentstr = contentstr + "<option value =\"" + Convert.ToString(Convert.ToString(dr.GetString("id"))) + "\"  " + ss + ">" + Convert.ToString(Convert.ToString(dr.GetString(SField))) + "</option>";
+                contentstr = contentstr + "<option value =\"" + dr.GetString("id") + "\"  " + ss + ">" + dr.GetString(SField) + "</option>";
             }
         }
         contentstr = contentstr + "</select>";

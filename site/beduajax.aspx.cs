@@ -561,13 +561,13 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                 break;
 
             case "dyhglget":
-                str = System.Convert.ToString(DatabaseHelper.GetIdContent("ta01yhmd", "fvyhgh", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]))));
-                str = str + "|" + System.Convert.ToString(DatabaseHelper.GetIdContent("ta01yhmd", "fvyhxm", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]))));
-                str = str + "|" + System.Convert.ToString(DatabaseHelper.GetIdContent("ta01yhmd", "fiyhlx", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]))));
-                str = str + "|" + System.Convert.ToString(DatabaseHelper.GetIdContent("ta01yhmd", "fvyhsj", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]))));
-                str = str + "|" + System.Convert.ToString(DatabaseHelper.GetIdContent("ta01yhmd", "fvyhyx", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]))));
-                str = str + "|" + System.Convert.ToString(DatabaseHelper.GetIdContent("ta01yhmd", "fbsfky", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]))));
-                str = str + "|" + System.Convert.ToString(DatabaseHelper.GetIdContent("ta01yhmd", "fvyhsm", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]))));
+                str = DatabaseHelper.GetIdContent("ta01yhmd", "fvyhgh", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
+                str = str + "|" + DatabaseHelper.GetIdContent("ta01yhmd", "fvyhxm", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
+                str = str + "|" + DatabaseHelper.GetIdContent("ta01yhmd", "fiyhlx", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
+                str = str + "|" + DatabaseHelper.GetIdContent("ta01yhmd", "fvyhsj", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
+                str = str + "|" + DatabaseHelper.GetIdContent("ta01yhmd", "fvyhyx", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
+                str = str + "|" + DatabaseHelper.GetIdContent("ta01yhmd", "fbsfky", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
+                str = str + "|" + DatabaseHelper.GetIdContent("ta01yhmd", "fvyhsm", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
                 break;
 
             //邮件发送备份文件
@@ -638,9 +638,9 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                 break;
 
             case "dstszget":
-                str = System.Convert.ToString(DatabaseHelper.GetIdContent("ta04stsz", "fvstmc", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]))));
-                str = str + "|" + System.Convert.ToString(DatabaseHelper.GetIdContent("ta04stsz", "fvcode", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]))));
-                str = str + "|" + System.Convert.ToString(DatabaseHelper.GetIdContent("ta04stsz", "fiplsx", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]))));
+                str = DatabaseHelper.GetIdContent("ta04stsz", "fvstmc", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
+                str = str + "|" + DatabaseHelper.GetIdContent("ta04stsz", "fvcode", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
+                str = str + "|" + DatabaseHelper.GetIdContent("ta04stsz", "fiplsx", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
                 break;
 
 
@@ -713,18 +713,18 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
 
             case "dhpszget":
-                str = System.Convert.ToString(DatabaseHelper.GetIdContent("ta05hplb", "fvhpmc", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]))));
+                str = DatabaseHelper.GetIdContent("ta05hplb", "fvhpmc", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
 
-                str = str + "|" + System.Convert.ToString(DatabaseHelper.GetIdContent("ta05hplb", "fvcode", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]))));
-                str = str + "|" + System.Convert.ToString(DatabaseHelper.GetIdContent("ta05hplb", "fvhplb", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]))));
-                str = str + "|" + System.Convert.ToString(DatabaseHelper.GetIdContent("ta05hplb", "fvghsm", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]))));
-                str = str + "|" + System.Convert.ToString(DatabaseHelper.GetIdContent("ta05hplb", "fvscsm", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]))));
-                str = str + "|" + System.Convert.ToString(DatabaseHelper.GetIdContent("ta05hplb", "fvdwmc", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]))));
-                str = str + "|" + System.Convert.ToString(DatabaseHelper.GetIdContent("ta05hplb", "fikcsx", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]))));
-                str = str + "|" + System.Convert.ToString(DatabaseHelper.GetIdContent("ta05hplb", "fikcxx", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]))));
-                str = str + "|" + System.Convert.ToString(DatabaseHelper.GetIdContent("ta05hplb", "fishid", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]))));
-                str = str + "|" + System.Convert.ToString(DatabaseHelper.GetIdContent("ta05hplb", "fvszda", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]))));
-                str = str + "|" + System.Convert.ToString(DatabaseHelper.GetIdContent("ta05hplb", "fvbzsm", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]))));
+                str = str + "|" + DatabaseHelper.GetIdContent("ta05hplb", "fvcode", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
+                str = str + "|" + DatabaseHelper.GetIdContent("ta05hplb", "fvhplb", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
+                str = str + "|" + DatabaseHelper.GetIdContent("ta05hplb", "fvghsm", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
+                str = str + "|" + DatabaseHelper.GetIdContent("ta05hplb", "fvscsm", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
+                str = str + "|" + DatabaseHelper.GetIdContent("ta05hplb", "fvdwmc", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
+                str = str + "|" + DatabaseHelper.GetIdContent("ta05hplb", "fikcsx", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
+                str = str + "|" + DatabaseHelper.GetIdContent("ta05hplb", "fikcxx", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
+                str = str + "|" + DatabaseHelper.GetIdContent("ta05hplb", "fishid", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
+                str = str + "|" + DatabaseHelper.GetIdContent("ta05hplb", "fvszda", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
+                str = str + "|" + DatabaseHelper.GetIdContent("ta05hplb", "fvbzsm", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
                 break;
 
 
@@ -939,14 +939,14 @@ public partial class myadmin_beduajax : System.Web.UI.Page
             //ekcck----------------------------------------
 
             case "ekcckget":
-                remarkintro = System.Convert.ToString(DatabaseHelper.GetIdContent("ta07kclb", "fihpid", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]))));
-                str = System.Convert.ToString(DatabaseHelper.GetIdContent("ta05hplb", "fvhpmc", " id=" + remarkintro));
+                remarkintro = DatabaseHelper.GetIdContent("ta07kclb", "fihpid", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
+                str = DatabaseHelper.GetIdContent("ta05hplb", "fvhpmc", " id=" + remarkintro);
                 str = str + "|" + remarkintro;
                 str = str + "|" + System.Convert.ToDateTime(DatabaseHelper.GetIdContent("ta07kclb", "ftyxrq", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])))).ToString("yyyy-MM-dd").Replace("-", "A");
-                str = str + "|" + System.Convert.ToString(DatabaseHelper.GetIdContent("ta07kclb", "fvrkbm", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]))));
-                str = str + "|" + System.Convert.ToString(DatabaseHelper.GetIdContent("ta07kclb", "fikcsl", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]))));
+                str = str + "|" + DatabaseHelper.GetIdContent("ta07kclb", "fvrkbm", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
+                str = str + "|" + DatabaseHelper.GetIdContent("ta07kclb", "fikcsl", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
 
-                str = str + "|" + System.Convert.ToString(DatabaseHelper.GetIdContent("ta07kclb", "fdkcjz", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]))));
+                str = str + "|" + DatabaseHelper.GetIdContent("ta07kclb", "fdkcjz", " id=" + SqlNumber(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
 
                 break;
 

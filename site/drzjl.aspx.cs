@@ -190,7 +190,7 @@ public partial class OperationLogPage : System.Web.UI.Page
             flist += "<td style=\"word-wrap:break-word;\">" + HttpUtility.HtmlEncode(Convert.ToString(ds.Tables[0].Rows[i]["fvczsm"])) + "</td>\r\n";
             flist += "<td style=\"word-wrap:break-word;\">" + Convert.ToDateTime(ds.Tables[0].Rows[i]["fdydsj"]).ToString("yyyy年MM月dd日  HH:mm:ss") + "</td>\r\n";
             flist += "<td style=\"word-wrap:break-word;\">" + HttpUtility.HtmlEncode(Convert.ToString(ds.Tables[0].Rows[i]["fvdlip"])) + "</td>\r\n";
-            flist += "<td style=\"word-wrap:break-word;\">" + HttpUtility.HtmlEncode(Convert.ToString(DatabaseHelper.GetIdContent("ta01yhmd", "fvyhgh", " id=" + Convert.ToString(ds.Tables[0].Rows[i]["firyid"]))) + "--" + Convert.ToString(DatabaseHelper.GetIdContent("ta01yhmd", "fvyhxm", " id=" + Convert.ToString(ds.Tables[0].Rows[i]["firyid"])))) + "</td>\r\n";
+            flist += "<td style=\"word-wrap:break-word;\">" + HttpUtility.HtmlEncode(DatabaseHelper.GetIdContent("ta01yhmd", "fvyhgh", " id=" + Convert.ToString(ds.Tables[0].Rows[i]["firyid"])) + "--" + DatabaseHelper.GetIdContent("ta01yhmd", "fvyhxm", " id=" + Convert.ToString(ds.Tables[0].Rows[i]["firyid"]))) + "</td>\r\n";
 
 
 
@@ -313,7 +313,7 @@ public partial class OperationLogPage : System.Web.UI.Page
         for (Int32 i = 0; i < ds1.Tables[0].Rows.Count; i++)
         {
             sValue1 = sValue1 + "|" + Convert.ToString(ds.Tables[0].Rows[i]["firyid"]);
-            sText1 = sText1 + "|" + Convert.ToString(DatabaseHelper.GetIdContent("ta01yhmd", "fvyhgh", " id=" + Convert.ToString(ds.Tables[0].Rows[i]["firyid"]))) + "--" + Convert.ToString(DatabaseHelper.GetIdContent("ta01yhmd", "fvyhxm", " id=" + Convert.ToString(ds.Tables[0].Rows[i]["firyid"])));
+            sText1 = sText1 + "|" + DatabaseHelper.GetIdContent("ta01yhmd", "fvyhgh", " id=" + Convert.ToString(ds.Tables[0].Rows[i]["firyid"])) + "--" + DatabaseHelper.GetIdContent("ta01yhmd", "fvyhxm", " id=" + Convert.ToString(ds.Tables[0].Rows[i]["firyid"]));
         }
 
         dlist += "按操作员查询" + TALRIMEX.TALDARIO_PUBLIC.RSELECT1("firyid", sValue1, "0", sText1, "150") + "\r\n";
@@ -411,7 +411,7 @@ public partial class OperationLogPage : System.Web.UI.Page
             headers.Add(Convert.ToString(ds3.Tables[0].Rows[i]["fvczsm"]));
             headers.Add(Convert.ToString(ds3.Tables[0].Rows[i]["fdydsj"]));
             headers.Add(Convert.ToString(ds3.Tables[0].Rows[i]["fvdlip"]));
-            headers.Add(Convert.ToString(DatabaseHelper.GetIdContent("ta01yhmd", "fvyhgh", " id=" + Convert.ToString(ds3.Tables[0].Rows[i]["firyid"]))) + "--" + Convert.ToString(DatabaseHelper.GetIdContent("ta01yhmd", "fvyhxm", " id=" + Convert.ToString(ds3.Tables[0].Rows[i]["firyid"]))));
+            headers.Add(DatabaseHelper.GetIdContent("ta01yhmd", "fvyhgh", " id=" + Convert.ToString(ds3.Tables[0].Rows[i]["firyid"])) + "--" + DatabaseHelper.GetIdContent("ta01yhmd", "fvyhxm", " id=" + Convert.ToString(ds3.Tables[0].Rows[i]["firyid"])));
 
             //创建行（从第三行开始）
             NPOI.SS.UserModel.IRow row = sheet.CreateRow(i + 2);

@@ -64,7 +64,7 @@ public class BackupPage : System.Web.UI.Page
         {
             fisize = fisize + " <option value =\"" + i3 + "\" " + (Convert.ToInt32(DatabaseHelper.GetIdContent("ta01yhmd", "fisize", " id=" + Convert.ToString(HttpContext.Current.Session["qkfglid"]))) == i3 ? " selected=\"selected\" " : "") + " >" + i3 + "</option>" + "\r\n";
 		}
-        ConfigValue = Convert.ToString(DatabaseHelper.GetIdContent("ta02xtpz", "fvtzxx", " id=1"));
+        ConfigValue = DatabaseHelper.GetIdContent("ta02xtpz", "fvtzxx", " id=1");
 		webfilename1 = Request.CurrentExecutionFilePath;   
 		strrfilename = HttpContext.Current.Server.MapPath("~") + "/" + System.Configuration.ConfigurationManager.AppSettings["mnpath"].ToString() + "/";
         ListBox1.Items.Clear();
@@ -78,7 +78,7 @@ public class BackupPage : System.Web.UI.Page
             }
         }
 		StatusMessage.InnerHtml = "&nbsp;&nbsp;&nbsp;&nbsp;";
-        if (Convert.ToString(QHDEDUPAGE.IsWap()).ToLower() == "true") {
+        if (QHDEDUPAGE.IsWap()) {
             ListBox1.Height = 60;
         }
         else {

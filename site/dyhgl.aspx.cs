@@ -187,7 +187,7 @@ public partial class UserManagePage : System.Web.UI.Page
             r = r + "<td style=\"word-wrap:break-word;\"><font  color=\"" + ("1" == Convert.ToString(ds.Tables[0].Rows[i]["fbsfky"]) ? "" : "red") + "\">" + HttpUtility.HtmlEncode(Convert.ToString(ds.Tables[0].Rows[i]["fvyhxm"])) + "</font></td>\r\n";
             r = r + "<td style=\"word-wrap:break-word;\">" + TALRIMEX.TALDARIO_PUBLIC.Readfiyhlx(Convert.ToString(ds.Tables[0].Rows[i]["fiyhlx"])) + "</td>\r\n";
           
-            if (Convert.ToString(QHDEDUPAGE.IsWap()).ToLower() == "true")
+            if (QHDEDUPAGE.IsWap())
             {
 
                 r = r + "<td style=\"word-wrap:break-word;cursor:pointer;\" onclick =\"javascript:return  FYHGLCSMM(" + Convert.ToString(ds.Tables[0].Rows[i]["id"]) + ")\">" + (mystring0A == Convert.ToString(ds.Tables[0].Rows[i]["fvyhmm"]) ? "未改" : "初密") + "</td>\r\n";
@@ -374,7 +374,7 @@ public partial class UserManagePage : System.Web.UI.Page
         MySqlDataAdapter mycommand = new MySqlDataAdapter(sql, myconnection);
         DataSet ds = new DataSet();
         mycommand.Fill(ds);
-        int count = Convert.ToInt32(ds.Tables[0].Rows.Count);
+        int count = ds.Tables[0].Rows.Count;
         ICellStyle Cell = hssfworkbook.CreateCellStyle();
         Cell.VerticalAlignment = VerticalAlignment.Center; //垂直居中
         Cell.Alignment = HorizontalAlignment.Center;     // 水平居中

@@ -189,7 +189,7 @@ public partial class StockPage : System.Web.UI.Page
         int tm0;
         tm0 = myDs1.Tables[0].Rows.Count;
         int i; //记录数
-        int startx = Convert.ToInt32(pagesize) * Convert.ToInt32(pageinde - 1);
+        int startx = pagesize * (pageinde - 1);
         int nCount = sda.Fill(myDs, startx, pagesize, "TEMP");
         int numPages;
         decimal fiszj = 0;   //总金额
@@ -197,21 +197,21 @@ public partial class StockPage : System.Web.UI.Page
         for (i = 0; i < nCount; i++)
         {
             webstr = webstr + "<tr  bgcolor=\"#FFFFFF\" align=\"center\" onmouseover=\"javascript: this.bgColor='#C3E5EF';\"  onmouseout=\"javascript: this.bgColor='#FFFFFF';\">";
-            webstr = webstr + "<td >" + Convert.ToString(Convert.ToInt32(pagesize)*(Convert.ToInt32(pageinde) - 1) + i + 1) + "</td>";
+            webstr = webstr + "<td >" + Convert.ToString(pagesize*(pageinde - 1) + i + 1) + "</td>";
             webstr = webstr + "<td >" + (Convert.ToString(myDs.Tables[0].Rows[i]["id"])) + "</td>\r\n";
-            webstr = webstr + "<td >" + HttpUtility.HtmlEncode(Convert.ToString(DatabaseHelper.GetIdContent("ta05hplb", "fvhpmc", " id=" + Convert.ToString(myDs.Tables[0].Rows[i]["fihpid"])))) + "</td>\r\n";
+            webstr = webstr + "<td >" + HttpUtility.HtmlEncode(DatabaseHelper.GetIdContent("ta05hplb", "fvhpmc", " id=" + Convert.ToString(myDs.Tables[0].Rows[i]["fihpid"]))) + "</td>\r\n";
             webstr = webstr + "<td >" + (Convert.ToString(myDs.Tables[0].Rows[i]["fvrkbm"])) + "</td>\r\n";
             webstr = webstr + "<td align=\"right\" >" + (Convert.ToString(myDs.Tables[0].Rows[i]["fikcsl"])) + "</td>\r\n";
             webstr = webstr + "<td align=\"right\" >￥" + (Convert.ToString(myDs.Tables[0].Rows[i]["fdkcjz"])) + "</td>\r\n";
             webstr = webstr + "<td align=\"right\" >￥" + (Convert.ToInt32(myDs.Tables[0].Rows[i]["fikcsl"]) * Convert.ToDecimal(myDs.Tables[0].Rows[i]["fdkcjz"])) + "</td>\r\n";
             webstr = webstr + "<td >" + Convert.ToDateTime(myDs.Tables[0].Rows[i]["ftyxrq"]).ToString("yyyy-MM-dd") + "</td>\r\n";
-            webstr = webstr + "<td >" + HttpUtility.HtmlEncode(Convert.ToString(DatabaseHelper.GetIdContent("ta01yhmd", "fvyhxm", " id=" + Convert.ToString(myDs.Tables[0].Rows[i]["firkid"])))) + "</td>\r\n";
+            webstr = webstr + "<td >" + HttpUtility.HtmlEncode(DatabaseHelper.GetIdContent("ta01yhmd", "fvyhxm", " id=" + Convert.ToString(myDs.Tables[0].Rows[i]["firkid"]))) + "</td>\r\n";
             webstr = webstr + "<td >" + HttpUtility.HtmlEncode(Convert.ToString(myDs.Tables[0].Rows[i]["fvbzsm"])) + "</td>\r\n";
             fiszj=fiszj+ System.Convert.ToInt32(myDs.Tables[0].Rows[i]["fikcsl"])* System.Convert.ToDecimal(myDs.Tables[0].Rows[i]["fdkcjz"]);
 
             if (UserType == "1")
             {
-                if (Convert.ToString(QHDEDUPAGE.IsWap()).ToLower() == "true")
+                if (QHDEDUPAGE.IsWap())
                 {
                     webstr = webstr + "<td style=\"word-wrap:break-word;cursor:pointer;\" onclick=\"addUser('出库','" + Convert.ToString(myDs.Tables[0].Rows[i]["id"]) + "')\">出库</td>\r\n";
                 }

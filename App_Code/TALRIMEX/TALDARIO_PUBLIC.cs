@@ -141,7 +141,7 @@ namespace TALRIMEX
             encrypt = str.ToString();
             cs.Close();
             ms.Close();
-            return encrypt.ToString();
+            return encrypt;
 
         }
 
