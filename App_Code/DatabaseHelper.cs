@@ -86,38 +86,32 @@ public class DatabaseHelper
 
     public static string GetSites()//取连接字符串中的分词
     {
-        string EntironmentPath = GetStr(0);
-        return EntironmentPath;
+        return GetStr(0);
     }
 
     public static string GetMysqlIp()
     {
-        string EntironmentPath = GetStr(1);
-        return EntironmentPath;
+        return GetStr(1);
     }
 
     public static string GetuserSaName()
     {
-        string EntironmentPath = GetStr(2);
-        return EntironmentPath;
+        return GetStr(2);
     }
 
     public static string GetPassword()
     {
-        string EntironmentPath = GetStr(3);
-        return EntironmentPath;
+        return GetStr(3);
     }
 
     public static string GetMysqlName()
     {
-        string EntironmentPath = GetStr(4);
-        return EntironmentPath;
+        return GetStr(4);
     }
 
     public static string GetMysqlPath()
     {
-        string EntironmentPath = GetStr(5);
-        return EntironmentPath;
+        return GetStr(5);
     }
 
     public static string TabelList()//取库中的表名,通过|分隔
@@ -753,9 +747,7 @@ public class DatabaseHelper
     /// </summary>
     public static string WriteAuthor()
     {
-        string lss = "";
-        lss += "开发：示例软件工作室&nbsp;&nbsp;&nbsp;&nbsp;美工：张三&nbsp;&nbsp;&nbsp;&nbsp;代码：李四&nbsp;&nbsp;&nbsp;&nbsp;13800000000";
-        return lss;
+        return "开发：示例软件工作室&nbsp;&nbsp;&nbsp;&nbsp;美工：张三&nbsp;&nbsp;&nbsp;&nbsp;代码：李四&nbsp;&nbsp;&nbsp;&nbsp;13800000000";
     }
 
     /// <summary>
@@ -763,9 +755,7 @@ public class DatabaseHelper
     /// </summary>
     public static string ReadTitle()
     {
-        string lss = "";
-        lss += System.Configuration.ConfigurationManager.AppSettings["mnxtmc"].ToString();
-        return lss;
+        return System.Configuration.ConfigurationManager.AppSettings["mnxtmc"].ToString();
     }
 
     /// <summary>
@@ -773,9 +763,7 @@ public class DatabaseHelper
     /// </summary>
     public static string Writemnxtdw()
     {
-        string lss = "";
-        lss += System.Configuration.ConfigurationManager.AppSettings["mnxtdw"].ToString();
-        return lss;
+        return System.Configuration.ConfigurationManager.AppSettings["mnxtdw"].ToString();
     }
 
     public static string RFieldList(String SeleName, String STable, String SField, String SeleID, string Swidth, string Iszero, string StrSql)

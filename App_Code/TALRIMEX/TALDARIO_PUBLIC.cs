@@ -27,9 +27,7 @@ namespace TALRIMEX
         /// <returns>操作系统版本</returns>
         public static string GetOSVersion()
         {
-            string strSoftVersion = "";
-            strSoftVersion = Environment.OSVersion.ToString();
-            return strSoftVersion;
+            return Environment.OSVersion.ToString();
         }
 
         /// <summary>
@@ -205,9 +203,7 @@ namespace TALRIMEX
 
         public static string GetUrlValue(string str1)
         {
-            string backstr = "";
-            backstr = DecryptStr(str1);
-            return backstr;
+            return DecryptStr(str1);
         }
 
         /// <summary>
@@ -902,9 +898,7 @@ namespace TALRIMEX
 
         public static string Readxnxq()
         {
-            string xnxqpd = "";
-            xnxqpd = ConfigurationManager.AppSettings["mnxtdw"].ToString();
-            return xnxqpd;
+            return ConfigurationManager.AppSettings["mnxtdw"].ToString();
         }
         /// <summary>
         /// 获取文本后面指定数量的字符
