@@ -10,7 +10,6 @@ using System.Web.UI.HtmlControls;
 using System.Text;
 using System.IO;
 
-using System.Collections.Generic;
 using System.Data.OleDb;
 using MySql.Data.MySqlClient;
 using MySql.Data.Types;
@@ -22,7 +21,6 @@ using NPOI.SS.UserModel;
 using NPOI.SS.Util;
 
 
-using NPOI.SS.Util;
 using NPOI.XSSF.Util;
 
 public partial class UserManagePage : System.Web.UI.Page
