@@ -6,7 +6,7 @@ using System.Data;
 using MySql.Data.MySqlClient;
 using System.Configuration;
 /// <summary>
-///QHDEDUMYSQL 的摘要说明
+///DatabaseHelper 的摘要说明
 /// </summary>
 public class DatabaseHelper
 {

@@ -289,7 +289,7 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                 }
                 break;
 
-            //e.判断邮箱是否可以修改
+            //判断邮箱是否可以修改
             case "zzlxgfvyhyx":
                 fieldstr = "ta01yhmd";
                 strsql = " fvyhyx='" + SqlText(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"])) + "' and id<>" + System.Convert.ToString(System.Web.HttpContext.Current.Session["qkfglid"]) + " ";
@@ -310,12 +310,12 @@ public partial class myadmin_beduajax : System.Web.UI.Page
             case "drzjldele":
                 string IdList;
                 IdList = System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["SELEID"]);
-                string[] RetrunStr = IdList.Split('|');
+                string[] IdArray = IdList.Split('|');
 
-                for (p = 0; p < RetrunStr.Length; p++)
+                for (p = 0; p < IdArray.Length; p++)
                 {
 
-                    retnum = DatabaseHelper.DeleteRecord("ta03rzjl", " id=" + Convert.ToInt32(RetrunStr[p]) + " ");
+                    retnum = DatabaseHelper.DeleteRecord("ta03rzjl", " id=" + Convert.ToInt32(IdArray[p]) + " ");
                 }
                 str = "删除记录完成!";
                 callbackstr = "";

@@ -366,7 +366,7 @@ public partial class OperationLogPage : System.Web.UI.Page
         style.SetFont(font);
         NPOI.SS.UserModel.IRow rowmerge = sheet.CreateRow(0);
         NPOI.SS.UserModel.ICell cellmerge = rowmerge.CreateCell(0);
-        cellmerge.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.Readxnxq() + "日志记录");
+        cellmerge.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.Readmnxtdw() + "日志记录");
         cellmerge.CellStyle = style;
 
 
@@ -458,7 +458,7 @@ public partial class OperationLogPage : System.Web.UI.Page
 
 
 
-        string filename = TALRIMEX.TALDARIO_PUBLIC.Readxnxq() + "日志记录";
+        string filename = TALRIMEX.TALDARIO_PUBLIC.Readmnxtdw() + "日志记录";
         MemoryStream ms = new MemoryStream();
         book.Write(ms);
         ms.Seek(0, SeekOrigin.Begin);

@@ -335,7 +335,7 @@ public partial class UserManagePage : System.Web.UI.Page
         IRow row0 = sheet.CreateRow(0);
 
         ICell cell00 = row0.CreateCell(0);
-        cell00.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.Readxnxq() + "用户表");
+        cell00.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.Readmnxtdw() + "用户表");
 
         cell00.CellStyle = headCellStyle;
 
@@ -433,7 +433,7 @@ public partial class UserManagePage : System.Web.UI.Page
         cell01.SetCellValue("生成时间：" + DateTime.Now.ToString("yyyy年MM月dd日 HH:mm:ss"));
 
         cell01.CellStyle = headCellStyle;
-        string strntrn = TALRIMEX.TALDARIO_PUBLIC.Readxnxq() + "用户表";
+        string strntrn = TALRIMEX.TALDARIO_PUBLIC.Readmnxtdw() + "用户表";
 
         MemoryStream ms = new MemoryStream();
         hssfworkbook.Write(ms);  //将excel放入缓存

@@ -349,7 +349,7 @@ public partial class StockPage : System.Web.UI.Page
         //向excel里面写数据
         IRow row = sheet1.CreateRow(0);
         ICell cell0 = row.CreateCell(0);
-        cell0.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.Readxnxq()+"货品库存表");
+        cell0.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.Readmnxtdw()+"货品库存表");
         cell0.CellStyle = cellstyle;
         cellstyle = workbook.CreateCellStyle();
         cellstyle.VerticalAlignment = VerticalAlignment.Center;
@@ -433,7 +433,7 @@ public partial class StockPage : System.Web.UI.Page
         cell0.CellStyle = cellstyle;
         
         //输出
-        string strFileName = TALRIMEX.TALDARIO_PUBLIC.Readxnxq() + "货品库存表";
+        string strFileName = TALRIMEX.TALDARIO_PUBLIC.Readmnxtdw() + "货品库存表";
         MemoryStream ms = new MemoryStream();
         workbook.Write(ms);
         ms.Seek(0, SeekOrigin.Begin);

@@ -896,7 +896,7 @@ namespace TALRIMEX
             return "";
         }
 
-        public static string Readxnxq()
+        public static string Readmnxtdw()
         {
             return ConfigurationManager.AppSettings["mnxtdw"].ToString();
         }
