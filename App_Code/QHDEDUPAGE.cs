@@ -43,7 +43,7 @@ public class QHDEDUPAGE
 
     public static bool PDTJSTR()
     {
-        string Ar = "net user|varchar|/add|select|count|asc|char|mid|insert|delete|drop|truncate|frame|script|%|-|+|and|or|cast|declare|mouseover|mousemove|alert|prompt|'|root|onmouse|..|web-inf|../|CR|LF|>|(|)";
+        string Ar = "net user|varchar|/add|select|count|asc|char|mid|insert|delete|drop|truncate|frame|script|%|-|+|and|or|cast|declare|mouseover|mousemove|alert|prompt|'|root|onmouse|..|web-inf|../|\r|\n|>|(|)";
 
 
         string str = Ar;
@@ -61,7 +61,7 @@ public class QHDEDUPAGE
             value = Convert.ToString(HttpContext.Current.Request.QueryString[i - 1]).ToLower();
             //从头查找字符串    
             j = 0;
-            for (j = 0; j < strArray.Length - 1; j++)
+            for (j = 0; j < strArray.Length; j++)
             {
                 if (value.IndexOf(strArray[j]) > -1)
                 {
@@ -119,7 +119,7 @@ public class QHDEDUPAGE
         //全部变成小写字母  
         string UserAgent = (HttpContext.Current.Request.UserAgent ?? "").ToLower();  //取得用户代理字符串
         //判断  
-        if (UserAgent.Trim().IndexOf("windows") != -1)
+        if (UserAgent.Trim().IndexOf("windows") != -1 || UserAgent.IndexOf("macintosh") != -1 || UserAgent.IndexOf("x11") != -1)
         {
             return false;
         }

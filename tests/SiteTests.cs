@@ -24,6 +24,17 @@ public class SiteTests
     }
 
     [Fact]
+    public void LoginTellsAPhoneFromADesktopOffWindows()
+    {
+        Site site = new Site();
+        site.Client.DefaultRequestHeaders.UserAgent.ParseAdd("Mozilla/5.0 (X11; Linux x86_64; rv:128.0) Gecko/20100101 Firefox/128.0");
+        Assert.Equal("管理员  登录成功!", site.Login("admin", "adminadmin"));
+        site = new Site();
+        site.Client.DefaultRequestHeaders.UserAgent.ParseAdd("Mozilla/5.0 (Linux; Android 14; Pixel 8) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/131.0 Mobile Safari/537.36");
+        Assert.Equal("管理员  手机登录成功!", site.Login("admin", "adminadmin"));
+    }
+
+    [Fact]
     public void LogoutFromTheMenuClosesTheSession()
     {
         Site site = Site.Admin();
@@ -35,6 +46,10 @@ public class SiteTests
     [Fact]
     public void QueryValueWithARefusedWordIsRefused()
     {
-        Assert.Equal("C禁止提交非法字符: ", Site.Admin().Act("dyhglget", "id", "1 or 1=1"));
+        Site admin = Site.Admin();
+        Assert.Equal("C禁止提交非法字符: ", admin.Act("dyhglget", "id", "1 or 1=1"));
+        // the last word of the list, and the line breaks
+        Assert.Equal("C禁止提交非法字符: ", admin.Act("dyhglget", "id", "1)"));
+        Assert.Equal("C禁止提交非法字符: ", admin.Act("dyhglget", "id", "1\n"));
     }
 }
