@@ -118,7 +118,7 @@ public class DatabaseHelper
     {
         string contentstr = "";
         string connstr = GetConnstr();
-        MySqlConnection da = new MySqlConnection(connstr);
+        using MySqlConnection da = new MySqlConnection(connstr);
         da.Open();
         String DataStr = "SHOW TABLES FROM  " + GetMysqlName();
 
@@ -150,7 +150,7 @@ public class DatabaseHelper
     {
         string contentstr = "";
         string connstr = GetConnstr();
-        MySqlConnection da = new MySqlConnection(connstr);
+        using MySqlConnection da = new MySqlConnection(connstr);
         da.Open();
         String DataStr = "show columns from  " + TabelName;
 
@@ -181,7 +181,7 @@ public class DatabaseHelper
     {
         string contentstr = "";
         string connstr = GetConnstr();
-        MySqlConnection da = new MySqlConnection(connstr);
+        using MySqlConnection da = new MySqlConnection(connstr);
         da.Open();
         String DataStr = "SHOW TABLES FROM  " + GetMysqlName();
 
@@ -220,7 +220,7 @@ public class DatabaseHelper
     {
         string contentstr = "";
         string connstr = GetConnstr();
-        MySqlConnection da = new MySqlConnection(connstr);
+        using MySqlConnection da = new MySqlConnection(connstr);
         da.Open();
         String DataStr = "show columns from  " + TabelName;
 
@@ -272,7 +272,7 @@ public class DatabaseHelper
     {
         string contentstr = "";
         string connstr = GetConnstr();
-        MySqlConnection da = new MySqlConnection(connstr);
+        using MySqlConnection da = new MySqlConnection(connstr);
         da.Open();
         String DataStr = "select *  from  " + TabelName + " where " + sqlstr;
 
@@ -386,7 +386,7 @@ public class DatabaseHelper
     /// </summary>
     public static int StartCmd(string workingDirectory, string command)
     {
-        System.Diagnostics.Process process = new System.Diagnostics.Process();
+        using System.Diagnostics.Process process = new System.Diagnostics.Process();
         process.StartInfo.FileName = "cmd.exe";
         process.StartInfo.WorkingDirectory = workingDirectory;
         process.StartInfo.UseShellExecute = false;
@@ -395,6 +395,8 @@ public class DatabaseHelper
         process.StartInfo.RedirectStandardError = true;//重定向标准错误输出
         process.StartInfo.CreateNoWindow = true;//不显示程序窗口 
         process.Start();//启动程序
+        process.BeginOutputReadLine();//读走输出，免得管道写满时程序停住
+        process.BeginErrorReadLine();
         //向cmd窗口写入命令
         process.StandardInput.WriteLine(command);
         process.StandardInput.WriteLine("exit");
@@ -407,7 +409,7 @@ public class DatabaseHelper
     /// </summary>
     public static int Startshell(string shell)
     {
-        System.Diagnostics.Process process = new System.Diagnostics.Process();
+        using System.Diagnostics.Process process = new System.Diagnostics.Process();
         process.StartInfo.FileName = "sh";
         process.StartInfo.UseShellExecute = false;
         process.StartInfo.RedirectStandardInput = true;  //接受来自调用程序的输入信息
@@ -415,6 +417,8 @@ public class DatabaseHelper
         process.StartInfo.RedirectStandardError = true;//重定向标准错误输出
         process.StartInfo.CreateNoWindow = true;//不显示程序窗口 
         process.Start();//启动程序
+        process.BeginOutputReadLine();//读走输出，免得管道写满时程序停住
+        process.BeginErrorReadLine();
         //向shell写入命令
         process.StandardInput.WriteLine(shell);
         process.StandardInput.WriteLine("exit");
@@ -429,7 +433,7 @@ public class DatabaseHelper
     public static int RunSql(string StrSql)
     {
         string connstr = GetConnstr();
-        MySqlConnection da = new MySqlConnection(connstr);
+        using MySqlConnection da = new MySqlConnection(connstr);
         da.Open();
         MySqlCommand cmd = new MySqlCommand(StrSql, da);
         int rowcount = cmd.ExecuteNonQuery();
@@ -448,7 +452,7 @@ public class DatabaseHelper
     public static int CreatTable(string TableName, string StrSql)
     {
         string connstr = GetConnstr();
-        MySqlConnection da = new MySqlConnection(connstr);
+        using MySqlConnection da = new MySqlConnection(connstr);
         da.Open();
         String DataStr = "create table  " + TableName + "   (" + StrSql + ")  ENGINE=InnoDB DEFAULT CHARSET=utf8;";
         MySqlCommand cmd = new MySqlCommand(DataStr, da);
@@ -470,7 +474,7 @@ public class DatabaseHelper
     public static int CreatTableConst(string T1, string T2, string T2zd1, string T1zd2)
     {
         string connstr = GetConnstr();
-        MySqlConnection da = new MySqlConnection(connstr);
+        using MySqlConnection da = new MySqlConnection(connstr);
         da.Open();
         String DataStr = "alter table " + T2 + " add constraint  " + T2 + "_" + T2zd1 + "_" + T1 + "_1  foreign key(" + T2zd1 + ") references  " + T1 + "(" + T1zd2 + ")";
         MySqlCommand cmd = new MySqlCommand(DataStr, da);
@@ -489,7 +493,7 @@ public class DatabaseHelper
     public static int DropTable(string TableName)
     {
         string connstr = GetConnstr();
-        MySqlConnection da = new MySqlConnection(connstr);
+        using MySqlConnection da = new MySqlConnection(connstr);
         da.Open();
         String DataStr = "drop table  " + TableName + " ";
         int rowcount = 0;
@@ -514,7 +518,7 @@ public class DatabaseHelper
     public static int InsertTable1(string TableName, string StrSql)
     {
         string connstr = GetConnstr();
-        MySqlConnection da = new MySqlConnection(connstr);
+        using MySqlConnection da = new MySqlConnection(connstr);
         da.Open();
         String DataStr = "insert into " + TableName + " values  " + StrSql;
 
@@ -533,7 +537,7 @@ public class DatabaseHelper
     public static int InsertTable2(string TableName, string strzdms, string StrSqls)
     {
         string connstr = GetConnstr();
-        MySqlConnection da = new MySqlConnection(connstr);
+        using MySqlConnection da = new MySqlConnection(connstr);
         da.Open();
         String DataStr = "insert into " + TableName + " " + strzdms + "  values  " + StrSqls;
         MySqlCommand cmd = new MySqlCommand(DataStr, da);
@@ -552,7 +556,7 @@ public class DatabaseHelper
     public static int Countrecord(string TableName, string StrSql)
     {
         string connstr = GetConnstr();
-        MySqlConnection da = new MySqlConnection(connstr);
+        using MySqlConnection da = new MySqlConnection(connstr);
         da.Open();
         string DataStr = "";
         DataStr = "select  * from  " + TableName + " where  " + StrSql;
@@ -578,7 +582,7 @@ public class DatabaseHelper
     public static int SumFiled(string TableName, string StrSql, string Filed)
     {
         string connstr = GetConnstr();
-        MySqlConnection da = new MySqlConnection(connstr);
+        using MySqlConnection da = new MySqlConnection(connstr);
         da.Open();
         string DataStr = "";
         DataStr = "select  * from  " + TableName + " where  " + StrSql;
@@ -603,11 +607,11 @@ public class DatabaseHelper
     /// </summary>
     /// <param name="TableName">数据表名</param>
     /// <param name="StrSql">删除条件</param>
-    /// <returns>影响行数</returns>
+    /// <returns>影响行数，出错为-1</returns>
     public static int DeleteRecord(string TableName, string StrSql)
     {
         string connstr = GetConnstr();
-        MySqlConnection da = new MySqlConnection(connstr);
+        using MySqlConnection da = new MySqlConnection(connstr);
         da.Open();
         String DataStr = "";
         if (StrSql.Length == 0)
@@ -626,7 +630,7 @@ public class DatabaseHelper
         }
         catch
         {
-            rowcount = 0;
+            rowcount = -1;
         }
         cmd.Dispose();
         da.Close();
@@ -644,7 +648,7 @@ public class DatabaseHelper
     public static int UpdateRecord(string TableName, string StrSqls, string StrTj)
     {
         string connstr = GetConnstr();
-        MySqlConnection da = new MySqlConnection(connstr);
+        using MySqlConnection da = new MySqlConnection(connstr);
         da.Open();
         String DataStr = "Update " + TableName + " set  " + StrSqls + "  where  " + StrTj;
         MySqlCommand cmd = new MySqlCommand(DataStr, da);
@@ -665,7 +669,7 @@ public class DatabaseHelper
     public static string GetIdContent(string BMC, string ZDM, string CXTJ)
     {
         string connstr = GetConnstr();
-        MySqlConnection da = new MySqlConnection(connstr);
+        using MySqlConnection da = new MySqlConnection(connstr);
         da.Open();
         string DataStr = "";
         DataStr = "select  *  from   " + BMC + " where " + CXTJ;
@@ -769,7 +773,7 @@ public class DatabaseHelper
     public static string RFieldList(String SeleName, String STable, String SField, String SeleID, string Swidth, string Iszero, string StrSql)
     {
         string connstr = GetConnstr();
-        MySqlConnection da = new MySqlConnection(connstr);
+        using MySqlConnection da = new MySqlConnection(connstr);
         da.Open();
         String DataStr = "";
         String contentstr = "";
@@ -822,7 +826,7 @@ public class DatabaseHelper
     {
         string userListStr = "";
         string connstr = GetConnstr();
-        MySqlConnection da = new MySqlConnection(connstr);
+        using MySqlConnection da = new MySqlConnection(connstr);
         da.Open();
 
         String DataStr = "select   distinct(fvdwmc)  from  ta05hplb  ";
@@ -848,7 +852,7 @@ public class DatabaseHelper
     {
         string userListStr = "";
         string connstr = GetConnstr();
-        MySqlConnection da = new MySqlConnection(connstr);
+        using MySqlConnection da = new MySqlConnection(connstr);
         da.Open();
 
         String DataStr = "select   distinct(fvhplb)  from  ta05hplb  ";
@@ -875,7 +879,7 @@ public class DatabaseHelper
     {
         string userListStr = "";
         string connstr = GetConnstr();
-        MySqlConnection da = new MySqlConnection(connstr);
+        using MySqlConnection da = new MySqlConnection(connstr);
         da.Open();
 
         String DataStr = "select   distinct(fvghsm)  from  ta05hplb  ";
@@ -901,7 +905,7 @@ public class DatabaseHelper
     {
         string userListStr = "";
         string connstr = GetConnstr();
-        MySqlConnection da = new MySqlConnection(connstr);
+        using MySqlConnection da = new MySqlConnection(connstr);
         da.Open();
 
         String DataStr = "select   distinct(fvscsm)  from  ta05hplb  ";
@@ -927,7 +931,7 @@ public class DatabaseHelper
     {
         string userListStr = "";
         string connstr = GetConnstr();
-        MySqlConnection da = new MySqlConnection(connstr);
+        using MySqlConnection da = new MySqlConnection(connstr);
         da.Open();
 
         String DataStr = "select   *  from  ta01yhmd  where  fiyhlx=1 ";
@@ -953,7 +957,7 @@ public class DatabaseHelper
     {
         string userListStr = "";
         string connstr = GetConnstr();
-        MySqlConnection da = new MySqlConnection(connstr);
+        using MySqlConnection da = new MySqlConnection(connstr);
         da.Open();
 
         String DataStr = "select   distinct(fvhpmc),id  from  ta05hplb  ";
@@ -979,7 +983,7 @@ public class DatabaseHelper
     {
         string userListStr = "";
         string connstr = GetConnstr();
-        MySqlConnection da = new MySqlConnection(connstr);
+        using MySqlConnection da = new MySqlConnection(connstr);
         da.Open();
         string sqlstr = "";
         if (No2 == "0")

@@ -142,13 +142,13 @@ public class EmailSender
         try
         {
             MailAddress from = new MailAddress(m_From, m_Todisp);
-            MailMessage message = new MailMessage();
+            using MailMessage message = new MailMessage();
             message.Subject = System.Convert.ToString(DateTime.Now) + m_Subject;
             message.From = from;
             message.To.Add(new MailAddress(m_To, m_Todisp));
             if (m_CC != "")
             {
-                message.CC.Add(new MailAddress(m_CC, message.Subject));
+                message.CC.Add(new MailAddress(m_CC, m_Todisp));
             }
             message.Body = m_Body;
             message.BodyEncoding = System.Text.Encoding.UTF8;
@@ -159,7 +159,7 @@ public class EmailSender
                 message.Attachments.Add(new System.Net.Mail.Attachment(m_File));
             }
             message.DeliveryNotificationOptions = DeliveryNotificationOptions.OnSuccess;
-            SmtpClient client = new SmtpClient();
+            using SmtpClient client = new SmtpClient();
             client.Host = m_Host;
             client.UseDefaultCredentials = false;
             client.Credentials = new System.Net.NetworkCredential(m_UserName, m_Password);

@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using Xunit;
 
 public class BackupTests
@@ -51,6 +53,9 @@ public class BackupTests
         Assert.Equal(1, DatabaseHelper.RestoreData(file));
         Assert.Equal(0, DatabaseHelper.BackupData(Path.Combine(Folder, "none", "backupdata.sql")));
         Assert.Equal(0, DatabaseHelper.RestoreData(Path.Combine(Folder, "none.sql")));
+        // a script whose output outgrows the pipe still runs to its end
+        File.WriteAllText(file, "SELECT REPEAT('x', 200000);");
+        Assert.True(Task.Run(() => DatabaseHelper.RestoreData(file)).Wait(60000));
         File.Delete(file);
     }
 
@@ -95,7 +100,10 @@ public class BackupTests
         admin.Act("dxtszsjbf1");
         string before = Site.Mails();
         Assert.Equal("邮件发送成功!", admin.Act("dxtszmail", "filename", "qhdeduwggl.sql"));
-        Assert.Contains("content-disposition: attachment; filename=qhdeduwggl.sql", Site.NewMails(before));
+        string mail = Site.NewMails(before);
+        Assert.Contains("content-disposition: attachment; filename=qhdeduwggl.sql", mail);
+        // the copy's recipient is named as the recipient is, not after the subject
+        Assert.Equal(Regex.Match(mail, "\nTo: (.*) <").Groups[1].Value, Regex.Match(mail, "\nCc: (.*) <").Groups[1].Value);
     }
 
     [Fact]

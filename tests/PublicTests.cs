@@ -30,7 +30,18 @@ public class PublicTests
         {
             Assert.Equal(new[] { "a.sql", "sub/b.sql" }, file.Cast<ICSharpCode.SharpZipLib.Zip.ZipEntry>().Select(e => e.Name).OrderBy(n => n));
         }
+        // an entry that cannot be read fails the zip and leaves the archive free
+        System.Diagnostics.Process.Start("ln", "-s none.sql " + Path.Combine(folder, "gone.sql")).WaitForExit();
+        Assert.ThrowsAny<IOException>(() => TALDARIO_PUBLIC.ZipFile(folder, zip));
+        File.Open(zip, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
         Directory.Delete(folder, true);
         File.Delete(zip);
+    }
+
+    [Fact]
+    public void DateToFileNameKeepsTheExtensionOfTheName()
+    {
+        Assert.Matches("^BD_\\d{14}\\.sql$", TALDARIO_PUBLIC.DateToFileName("edu.sql", "BD"));
+        Assert.Matches("^BD_\\d{14}$", TALDARIO_PUBLIC.DateToFileName("edu", "BD"));
     }
 }

@@ -800,7 +800,7 @@ namespace TALRIMEX
 
             try
             {
-                FileStream fs = new FileStream(filename, System.IO.FileMode.Create);
+                using FileStream fs = new FileStream(filename, System.IO.FileMode.Create);
                 StreamWriter sw = new StreamWriter(fs);
                 sw.Write(filestr);
                 sw.Flush();
@@ -818,7 +818,7 @@ namespace TALRIMEX
         public static String DateToFileName(String filename1, string BZ)
         {
             String FileName = "";
-            FileName = DateTime.Now.ToString("yyyyMMddHHmmss") + filename1.Substring(filename1.IndexOf("."));
+            FileName = DateTime.Now.ToString("yyyyMMddHHmmss") + filename1.Substring(filename1.IndexOf(".") > -1 ? filename1.IndexOf(".") : filename1.Length);
             return BZ + "_" + FileName;
         }
 
@@ -853,7 +853,7 @@ namespace TALRIMEX
         {
             if (strFile[strFile.Length - 1] != Path.DirectorySeparatorChar)
                 strFile += Path.DirectorySeparatorChar;
-            ZipOutputStream s = new ZipOutputStream(File.Create(strZip));
+            using ZipOutputStream s = new ZipOutputStream(File.Create(strZip));
             s.SetLevel(6);
             zip(strFile, s, strFile);
             s.Finish();
@@ -876,7 +876,7 @@ namespace TALRIMEX
 
                 else
                 {
-                    FileStream fs = File.OpenRead(file);
+                    using FileStream fs = File.OpenRead(file);
 
                     byte[] buffer = new byte[fs.Length];
                     fs.Read(buffer, 0, buffer.Length);
