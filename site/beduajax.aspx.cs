@@ -81,7 +81,7 @@ public partial class myadmin_beduajax : System.Web.UI.Page
         //连接库
         string connstr;
         connstr = DatabaseHelper.GetConnstr();
-        MySql.Data.MySqlClient.MySqlConnection cn = new MySql.Data.MySqlClient.MySqlConnection(connstr);
+        using MySql.Data.MySqlClient.MySqlConnection cn = new MySql.Data.MySqlClient.MySqlConnection(connstr);
         cn.Open();
         string sql;
         sql = "select * from ta01yhmd ";
@@ -156,8 +156,8 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                 System.Web.HttpContext.Current.Session["qkfglfvyhxm"] = "";
                 System.Web.HttpContext.Current.Session["qkfglfiyhlx"] = "";
                 str = TALRIMEX.TALDARIO_PUBLIC.SetCookies("qkfglauto", "", 0);
-                str = TALRIMEX.TALDARIO_PUBLIC.SetCookies("qkfglfvyhgh", "", 0);
-                str = TALRIMEX.TALDARIO_PUBLIC.SetCookies("qkfglfvyhmm", "", 0);
+                str = TALRIMEX.TALDARIO_PUBLIC.SetCookies("qkfglgh", "", 0);
+                str = TALRIMEX.TALDARIO_PUBLIC.SetCookies("qkfglmm", "", 0);
                 str = "成功退出登录!";
                 break;
 
@@ -990,11 +990,18 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                     if (Convert.ToInt32(System.Web.HttpContext.Current.Request.QueryString["sysl"]) != 0)
                     {
                         sql = " fikcsl=" + Convert.ToInt32(System.Web.HttpContext.Current.Request.QueryString["sysl"]) + "  ";
-                        retnum = DatabaseHelper.UpdateRecord("ta07kclb", sql, "   id=" + SqlNumber(Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
+                        retnum = DatabaseHelper.UpdateRecord("ta07kclb", sql, "   id=" + SqlNumber(Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])) + " and fikcsl=" + SqlNumber(Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fikcsl"])));
                     }
                     else
                     {
-                        retnum = DatabaseHelper.DeleteRecord("ta07kclb", "id=" + SqlNumber(Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
+                        retnum = DatabaseHelper.DeleteRecord("ta07kclb", "id=" + SqlNumber(Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])) + " and fikcsl=" + SqlNumber(Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fikcsl"])));
+                    }
+                    //库存在检查之后被别人改动，没有扣成：撤回这条出库记录
+                    if (retnum <= 0)
+                    {
+                        DatabaseHelper.DeleteRecord("ta08cklb", " fvckbm='" + fvrkbm + "' limit 1");
+                        str = "库存有变化，请刷新页面再出库！";
+                        break;
                     }
 
                     sql = " ftjhsj='" + System.DateTime.Now + "'  ";

@@ -166,7 +166,7 @@ public partial class OperationLogPage : System.Web.UI.Page
 
 
         String myConnectionStr = DatabaseHelper.GetConnstr();
-        MySqlConnection myConnection = new MySqlConnection(myConnectionStr);
+        using MySqlConnection myConnection = new MySqlConnection(myConnectionStr);
         myConnection.Open();
         sql = "select  * from ta03rzjl  where  1=1  " + sqlfvczsm + sqlfvdlip + sqlfiryid + sqlfdydsj1 + sqlfdydsj2 + " order by  id desc";
         MySqlDataAdapter adapter = new MySqlDataAdapter(sql, myConnection);
@@ -237,10 +237,10 @@ public partial class OperationLogPage : System.Web.UI.Page
 
         if (s1 > PageSize)
         {
-            String iprev = HttpUtility.HtmlEncode(webfilename + "?fvczsm=" + fvczsm + "&fvdlip=" + fvdlip + "&firyid=" + firyid + "&fdydsj1=" + fdydsj1 + "&fdydsj2=" + fdydsj2 + "&PageSize=" + PageSize + "&PageIndex=1");
-            String ifirst = HttpUtility.HtmlEncode(webfilename + "?fvczsm=" + fvczsm + "&fvdlip=" + fvdlip + "&firyid=" + firyid + "&fdydsj1=" + fdydsj1 + "&fdydsj2=" + fdydsj2 + "&PageSize=" + PageSize + "&PageIndex=" + (PageIndex - 1));
-            String inext = HttpUtility.HtmlEncode(webfilename + "?fvczsm=" + fvczsm + "&fvdlip=" + fvdlip + "&firyid=" + firyid + "&fdydsj1=" + fdydsj1 + "&fdydsj2=" + fdydsj2 + "&PageSize=" + PageSize + "&PageIndex=" + (PageIndex + 1));
-            String ilast = HttpUtility.HtmlEncode(webfilename + "?fvczsm=" + fvczsm + "&fvdlip=" + fvdlip + "&firyid=" + firyid + "&fdydsj1=" + fdydsj1 + "&fdydsj2=" + fdydsj2 + "&PageSize=" + PageSize + "&PageIndex=" + PageCount);
+            String iprev = HttpUtility.HtmlEncode(webfilename + "?fvczsm=" + HttpUtility.UrlEncode(fvczsm) + "&fvdlip=" + HttpUtility.UrlEncode(fvdlip) + "&firyid=" + HttpUtility.UrlEncode(firyid) + "&fdydsj1=" + HttpUtility.UrlEncode(fdydsj1) + "&fdydsj2=" + HttpUtility.UrlEncode(fdydsj2) + "&PageSize=" + PageSize + "&PageIndex=1");
+            String ifirst = HttpUtility.HtmlEncode(webfilename + "?fvczsm=" + HttpUtility.UrlEncode(fvczsm) + "&fvdlip=" + HttpUtility.UrlEncode(fvdlip) + "&firyid=" + HttpUtility.UrlEncode(firyid) + "&fdydsj1=" + HttpUtility.UrlEncode(fdydsj1) + "&fdydsj2=" + HttpUtility.UrlEncode(fdydsj2) + "&PageSize=" + PageSize + "&PageIndex=" + (PageIndex - 1));
+            String inext = HttpUtility.HtmlEncode(webfilename + "?fvczsm=" + HttpUtility.UrlEncode(fvczsm) + "&fvdlip=" + HttpUtility.UrlEncode(fvdlip) + "&firyid=" + HttpUtility.UrlEncode(firyid) + "&fdydsj1=" + HttpUtility.UrlEncode(fdydsj1) + "&fdydsj2=" + HttpUtility.UrlEncode(fdydsj2) + "&PageSize=" + PageSize + "&PageIndex=" + (PageIndex + 1));
+            String ilast = HttpUtility.HtmlEncode(webfilename + "?fvczsm=" + HttpUtility.UrlEncode(fvczsm) + "&fvdlip=" + HttpUtility.UrlEncode(fvdlip) + "&firyid=" + HttpUtility.UrlEncode(firyid) + "&fdydsj1=" + HttpUtility.UrlEncode(fdydsj1) + "&fdydsj2=" + HttpUtility.UrlEncode(fdydsj2) + "&PageSize=" + PageSize + "&PageIndex=" + PageCount);
 
             flist += "<tr bgcolor=\"#FFFFFF\" align=\"center\" onmouseover=\"javascript: this.bgColor='#C3E5EF';\"  onmouseout=\"javascript: this.bgColor='#FFFFFF';\">";
             flist += "<td id=\"cstd\" colspan =\"6\"><div class=\"navzxz\">&nbsp;&nbsp;&nbsp;&nbsp;共" + s1 + " 条记录    共 " + PageCount + " 页   当前为   " + PageIndex + "   页 &nbsp;&nbsp;&nbsp;&nbsp;<a href='" + iprev + "'>首页</a>  ";
@@ -298,7 +298,7 @@ public partial class OperationLogPage : System.Web.UI.Page
     {
         String dlist = "";
         String myConnectionStr = DatabaseHelper.GetConnstr();
-        MySqlConnection myConnection = new MySqlConnection(myConnectionStr);
+        using MySqlConnection myConnection = new MySqlConnection(myConnectionStr);
         myConnection.Open();
         string sql = "select   distinct(firyid)  from  ta03rzjl  ";
         MySqlDataAdapter adapter = new MySqlDataAdapter(sql, myConnection);
@@ -396,7 +396,7 @@ public partial class OperationLogPage : System.Web.UI.Page
 
         flist();//本次请求的查询语句
         String myConnectionStr = DatabaseHelper.GetConnstr();
-        MySqlConnection myConnection = new MySqlConnection(myConnectionStr);
+        using MySqlConnection myConnection = new MySqlConnection(myConnectionStr);
         myConnection.Open();
 
         MySqlDataAdapter adapter = new MySqlDataAdapter(sql, myConnection);
@@ -467,7 +467,7 @@ public partial class OperationLogPage : System.Web.UI.Page
         Response.ContentType = "application/vnd.ms-excel";
         Response.Charset = "gb2312";
         Response.ContentEncoding = System.Text.Encoding.UTF8;
-        Response.BinaryWrite(ms.GetBuffer());
+        Response.BinaryWrite(ms.ToArray());
         Response.Flush();
         Response.End();
 

@@ -154,7 +154,7 @@ public partial class UserManagePage : System.Web.UI.Page
 
 
         string conn = DatabaseHelper.GetConnstr();
-        MySqlConnection myconnection = new MySqlConnection(conn);
+        using MySqlConnection myconnection = new MySqlConnection(conn);
         myconnection.Open();
 
         sql = "select  * from ta01yhmd  where  fiyhlx<>100  " + ut1 + ut2 + " order by  fiyhlx asc,id desc";
@@ -231,10 +231,10 @@ public partial class UserManagePage : System.Web.UI.Page
             // 加尾部导航行
             if (iicount > pageSize)
             {
-                string url1 = fileurl + "?fvyhgh=" + tsql1 + "&fvyhxm=" + tsql2 + "&PageSize=" + pageSize + "&PageIndex=" + 1;
-                string url2 = fileurl + "?fvyhgh=" + tsql1 + "&fvyhxm=" + tsql2 + "&PageSize=" + pageSize + "&PageIndex=" + (pageIndex - 1);
-                string url3 = fileurl + "?fvyhgh=" + tsql1 + "&fvyhxm=" + tsql2 + "&PageSize=" + pageSize + "&PageIndex=" + (pageIndex + 1);
-                string url4 = fileurl + "?fvyhgh=" + tsql1 + "&fvyhxm=" + tsql2 + "&PageSize=" + pageSize + "&PageIndex=" + pageCount;
+                string url1 = fileurl + "?fvyhgh=" + HttpUtility.UrlEncode(tsql1) + "&fvyhxm=" + HttpUtility.UrlEncode(tsql2) + "&PageSize=" + pageSize + "&PageIndex=" + 1;
+                string url2 = fileurl + "?fvyhgh=" + HttpUtility.UrlEncode(tsql1) + "&fvyhxm=" + HttpUtility.UrlEncode(tsql2) + "&PageSize=" + pageSize + "&PageIndex=" + (pageIndex - 1);
+                string url3 = fileurl + "?fvyhgh=" + HttpUtility.UrlEncode(tsql1) + "&fvyhxm=" + HttpUtility.UrlEncode(tsql2) + "&PageSize=" + pageSize + "&PageIndex=" + (pageIndex + 1);
+                string url4 = fileurl + "?fvyhgh=" + HttpUtility.UrlEncode(tsql1) + "&fvyhxm=" + HttpUtility.UrlEncode(tsql2) + "&PageSize=" + pageSize + "&PageIndex=" + pageCount;
 
                 r = r + "<tr bgcolor=\"#FFFFFF\" align=\"center\" onmouseover=\"javascript: this.bgColor='#C3E5EF';\"  onmouseout=\"javascript: this.bgColor='#FFFFFF';\">";
                 r = r + "<td id=\"cstd\" colspan =\"8\"><div class=\"navzxz\">&nbsp;&nbsp;&nbsp;&nbsp;共" + iicount + " 条记录    共 " + pageCount + " 页   当前为   " + pageIndex + "   页 &nbsp;&nbsp;&nbsp;&nbsp;<a href='" + url1 + "'>首页</a>  ";
@@ -367,7 +367,7 @@ public partial class UserManagePage : System.Web.UI.Page
         //写数据
         flist();//本次请求的查询语句
         string conn = DatabaseHelper.GetConnstr();
-        MySqlConnection myconnection = new MySqlConnection(conn);
+        using MySqlConnection myconnection = new MySqlConnection(conn);
         myconnection.Open();
         MySqlDataAdapter mycommand = new MySqlDataAdapter(sql, myconnection);
         DataSet ds = new DataSet();
@@ -444,7 +444,7 @@ public partial class UserManagePage : System.Web.UI.Page
         Response.ContentType = "application/vnd.ms-excel";
         Response.Charset = "gb2312";
         Response.ContentEncoding = Encoding.UTF8;
-        Response.BinaryWrite(ms.GetBuffer());
+        Response.BinaryWrite(ms.ToArray());
         Response.Flush();
         Response.End();
     }

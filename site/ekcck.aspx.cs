@@ -178,7 +178,7 @@ public partial class StockPage : System.Web.UI.Page
             up_fvrkbm1 = " and   fvrkbm<=" + new string(fvrkbm2.Replace("A", "").Where(char.IsDigit).ToArray()) + "2359599999";
         }
         string connstr = DatabaseHelper.GetConnstr();
-        MySqlConnection connection = new MySqlConnection(connstr);
+        using MySqlConnection connection = new MySqlConnection(connstr);
         connection.Open();
         sql = "select  * from ta07kclb  where 1=1 "+up_fvcode + up_fvhplb + up_fvrkbm + up_fvrkbm1 + up_fvghsm+ up_fvscsm + up_firkid+ up_date + " order by  id desc";
         MySqlDataAdapter sda = new MySqlDataAdapter(sql, connection);
@@ -374,7 +374,7 @@ public partial class StockPage : System.Web.UI.Page
         //内容
         flist();//本次请求的查询语句
         string connstr = DatabaseHelper.GetConnstr();
-        MySqlConnection connection = new MySqlConnection(connstr);
+        using MySqlConnection connection = new MySqlConnection(connstr);
         connection.Open();
         MySqlDataAdapter sda = new MySqlDataAdapter(sql, connection);
         DataSet myDs1 = new DataSet();
@@ -442,7 +442,7 @@ public partial class StockPage : System.Web.UI.Page
         Response.ContentType = "application/vnd.ms-excel";
         Response.Charset = "gb2312";
         Response.ContentEncoding = System.Text.Encoding.UTF8;  //编译
-        Response.BinaryWrite(ms.GetBuffer());
+        Response.BinaryWrite(ms.ToArray());
         Response.Flush();
         Response.End();
     }

@@ -17,6 +17,11 @@ public class LogTests
         string today = System.DateTime.Now.ToString("yyyyAMMAdd");
         Assert.Contains("用户u200", admin.Get("drzjl.aspx?fdydsj1=" + today + "&fdydsj2=" + today));
         Assert.DoesNotContain("用户u200", admin.Get("drzjl.aspx?fdydsj2=2019A01A01"));
+        // the paging links keep a filter with & whole
+        admin.AddUser("ww&1", "1");
+        admin.AddUser("ww&2", "1");
+        admin.AddUser("ww", "1");
+        Assert.Contains("共2 条记录", admin.Get("drzjl.aspx" + Site.NextPage(admin.Get("drzjl.aspx?PageSize=1&fvczsm=" + System.Uri.EscapeDataString("ww&")))));
     }
 
     [Fact]

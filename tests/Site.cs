@@ -82,7 +82,16 @@ public class Site
 
     public NPOI.SS.UserModel.ISheet Export(string page, Action before = null)
     {
-        return new NPOI.HSSF.UserModel.HSSFWorkbook(PostBack(page, "Button1", null, before).Content.ReadAsStreamAsync().Result).GetSheetAt(0);
+        byte[] bytes = PostBack(page, "Button1", null, before).Content.ReadAsByteArrayAsync().Result;
+        // the file ends where the workbook does, with its allocation table (free entries FF), not with a buffer's unused zeros
+        Assert.NotEqual(0, bytes[bytes.Length - 1]);
+        return new NPOI.HSSF.UserModel.HSSFWorkbook(new MemoryStream(bytes)).GetSheetAt(0);
+    }
+
+    // the 下一页 link of a list page
+    public static string NextPage(string list)
+    {
+        return WebUtility.HtmlDecode(Regex.Match(list, "<a href='([^']*)'>下一页</a>").Groups[1].Value);
     }
 
     public static string Cells(NPOI.SS.UserModel.ISheet sheet)

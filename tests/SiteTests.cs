@@ -1,3 +1,4 @@
+using System.Net.Http;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -37,9 +38,15 @@ public class SiteTests
     [Fact]
     public void LogoutFromTheMenuClosesTheSession()
     {
-        Site site = Site.Admin();
+        Site site = new Site();
+        Assert.Contains("登录成功", site.Act("checklogin", "fvyhgh", "admin", "fvyhmm", "adminadmin", "tyzm", Site.Captcha, "auto", "true"));
         string act = Regex.Match(site.Get("ekcck.aspx"), "loginout\\('(\\w+)'\\)").Groups[1].Value;
-        Assert.Equal("成功退出登录!", site.Get("beduajax.aspx?act=" + act));
+        HttpResponseMessage bye = site.Send("beduajax.aspx?act=" + act);
+        Assert.Equal("成功退出登录!", bye.Content.ReadAsStringAsync().Result);
+        // the remembered login goes too
+        string cookies = string.Join("\n", bye.Headers.GetValues("Set-Cookie"));
+        Assert.Contains("qkfglgh=;", cookies);
+        Assert.Contains("qkfglmm=;", cookies);
         Assert.Equal("操作失败，请重新登录!", site.Act("dyhglget", "id", "1"));
     }
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 public class StockTests
@@ -23,8 +24,13 @@ public class StockTests
 
     static string StockOut(Site site, string[] row, string fizrst, string fikcsl, string ficksl, string sysl)
     {
-        return site.Act("ekcckedit", "id", row[0], "fihpid", row[1], "fvrkbm", row[2], "ftyxrq", "2027A01A31", "fizrst", fizrst,
-            "fikcsl", fikcsl, "ficksl", ficksl, "sysl", sysl, "fdkcjz", "3.50", "fvbzsm", "无");
+        return site.Get(StockOutPath(row, fizrst, fikcsl, ficksl, sysl));
+    }
+
+    static string StockOutPath(string[] row, string fizrst, string fikcsl, string ficksl, string sysl)
+    {
+        return "beduajax.aspx?act=" + Site.Encrypt("ekcckedit") + Site.Query("id", row[0], "fihpid", row[1], "fvrkbm", row[2], "ftyxrq", "2027A01A31",
+            "fizrst", fizrst, "fikcsl", fikcsl, "ficksl", ficksl, "sysl", sysl, "fdkcjz", "3.50", "fvbzsm", "无");
     }
 
     // returns 4 of the goods' one out row to stock, as eckcxedit is sent for it
@@ -120,6 +126,21 @@ public class StockTests
         Assert.Equal("成功出库!", StockOut(op, row, canteen, "6", "6", "0"));
         Assert.Equal("", Site.Sql("select id from ta07kclb where id=" + row[0]));
         Assert.Equal("2|2|4\n" + canteen + "|3|6", Site.Sql("select fizrst, ficklx, ficksl from ta08cklb where fihpid=" + goods + " order by id"));
+    }
+
+    [Fact]
+    public void StockOutsOfTheSameRowAtOnceTakeFromItOnce()
+    {
+        Site admin = Site.Admin();
+        string goods = Goods(admin, "g511");
+        StockIn(admin, goods, "5", "0");
+        string[] row = Site.Sql("select id, fihpid, fvrkbm from ta07kclb where fihpid=" + goods).Split('|');
+        Site[] users = { admin, Site.Admin(), Site.Admin(), Site.Admin() };
+        string path = StockOutPath(row, "1", "5", "2", "3");
+        string[] answers = users.Select(u => u.Client.GetStringAsync(path)).ToArray().Select(t => t.Result).ToArray();
+        Assert.Single(answers, "成功出库!");
+        Assert.Equal("3", Site.Sql("select fikcsl from ta07kclb where id=" + row[0]));
+        Assert.Equal("2", Site.Sql("select ficksl from ta08cklb where fihpid=" + goods));
     }
 
     [Fact]

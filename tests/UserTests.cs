@@ -15,6 +15,11 @@ public class UserTests
         string filtered = admin.Get("dyhgl.aspx?fvyhgh=u100");
         Assert.Contains(">u100</td>", filtered);
         Assert.DoesNotContain(">admin</td>", filtered);
+        // the paging links keep a filter with & whole
+        admin.AddUser("vv&1", "1");
+        admin.AddUser("vv&2", "1");
+        admin.AddUser("vv", "1");
+        Assert.Contains("共2 条记录", admin.Get("dyhgl.aspx" + Site.NextPage(admin.Get("dyhgl.aspx?PageSize=1&fvyhgh=" + System.Uri.EscapeDataString("vv&")))));
     }
 
     [Fact]
